@@ -1,0 +1,29 @@
+using System;
+using System.Globalization;
+using Avalonia.Data.Converters;
+using Avalonia.Media.Imaging;
+using Avalonia.Platform;
+using OcctCore.Models.StabilityCertificate;
+
+namespace OcctCoreGui.Helpers;
+public class StabilityCertificateLevelToImageConverter : IValueConverter
+{
+    public object Convert(object value, Type targetType, object param, CultureInfo culture)
+    {
+        if (value is not StabilityCertificateLevel platformName) return null;
+
+        return platformName switch
+        {
+            StabilityCertificateLevel.Bronze => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.bronze.png"))),
+            StabilityCertificateLevel.Silver => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.silver.png"))),
+            StabilityCertificateLevel.Gold => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.gold.png"))),
+            StabilityCertificateLevel.Platinum => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.platinum.png"))),
+            _ => throw new ArgumentOutOfRangeException()
+        };
+    }
+
+    public object ConvertBack(object value, Type targetType, object param, CultureInfo culture)
+    {
+        throw new NotSupportedException();
+    }
+}

@@ -1,0 +1,6 @@
+namespace OcctCoreGui.Interfaces.ViewModels.TabStrip;
+
+public interface ITabStripItemViewModel : IViewModelBase
+{
+    string TabStripTitle { get; }
+}

@@ -1,0 +1,7 @@
+namespace OcctCoreGui.Interfaces.ViewModels.TabStrip;
+
+public interface ITabStripTitleViewModel : IViewModelBase
+{
+    public string Title { get; }
+    public bool IsTitle { get; }
+}

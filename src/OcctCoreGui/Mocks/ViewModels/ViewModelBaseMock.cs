@@ -1,0 +1,37 @@
+using Newtonsoft.Json;
+using OcctCore.Interfaces.Models.Localization;
+using OcctCoreGui.Mocks.Models.Localization;
+using ReactiveUI;
+using System;
+using System.IO;
+
+namespace OcctCoreGui.Mocks.ViewModels
+{
+    public class ViewModelBaseMock : ReactiveObject, IDisposable
+    {
+        public ILanguage Language { get; }
+
+        public ViewModelBaseMock()
+        {
+            Language = GetLanguageFromFile(@"C:\git\occt\OcctCore\Resources\Languages\English.lang");
+        }
+
+        public void Dispose()
+        {
+
+        }
+
+        private LanguageMock GetLanguageFromFile(string file)
+        {
+            var json = File.ReadAllText(file);
+            if (string.IsNullOrEmpty(json)) return null;
+            else
+            {
+                var deserialized = JsonConvert.DeserializeObject<LanguageMock>(json);
+                return deserialized is not null ? deserialized : new LanguageMock();
+            }
+        }
+
+
+    }
+}

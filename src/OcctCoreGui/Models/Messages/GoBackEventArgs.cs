@@ -1,0 +1,8 @@
+using System;
+
+namespace OcctCoreGui.Models.Messages;
+
+public class GoBackEventArgs : EventArgs
+{
+    
+}

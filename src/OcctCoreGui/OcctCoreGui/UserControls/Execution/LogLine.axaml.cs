@@ -1,0 +1,12 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace OcctCoreGui.UserControls.Execution;
+
+public class LogLine : UserControl
+{
+    public LogLine()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
+}

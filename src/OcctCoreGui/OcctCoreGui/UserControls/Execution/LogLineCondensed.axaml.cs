@@ -1,0 +1,12 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace OcctCoreGui.UserControls.Execution;
+
+public class LogLineCondensed : UserControl
+{
+    public LogLineCondensed()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
+}

@@ -1,0 +1,8 @@
+namespace OcctCoreGui.TemplatedControls.Indicators;
+
+public enum StatusIndicatorState
+{
+    Ok,
+    Error,
+    Warning,
+}

@@ -1,0 +1,9 @@
+namespace OcctCoreGui.ViewModels.Snackbar;
+
+public enum SnackbarType
+{
+    Info,
+    Ok,
+    Warning,
+    Error
+}

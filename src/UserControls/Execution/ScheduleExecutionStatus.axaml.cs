@@ -1,0 +1,18 @@
+using System.Reactive.Linq;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using Avalonia.Markup.Xaml;
+using OcctCore.Data.Runtime;
+using OcctCore.Enumerations;
+using ReactiveUI;
+
+namespace OcctCoreGui.UserControls.Execution;
+
+public partial class ScheduleExecutionStatus : UserControl
+{
+    public ScheduleExecutionStatus()
+    {
+        InitializeComponent();
+    }
+}
