@@ -16,7 +16,7 @@ namespace OcctCoreGui.Helpers
         /// </summary>
         public static Stream GetIconResourceStream()
         {
-            string file = VersionHelper.Edition == OcctEdition.Community_Edition ? "OCCT-CM.ico" : "OCCT.ico";
+            string file = VersionHelper.Edition == OcctEdition.Community ? "OCCT-CM.ico" : "OCCT.ico";
             var stream = AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/" + file));
             return stream;
         }

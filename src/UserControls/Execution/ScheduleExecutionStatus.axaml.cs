@@ -3,8 +3,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
-using OcctCore.Data.Runtime;
-using OcctCore.Enumerations;
 using ReactiveUI;
 
 namespace OcctCoreGui.UserControls.Execution;

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Reactive.Linq;
 using Avalonia.Media;
 using Material.Icons;
-using OcctCore.Helpers.Formatters;
 using OcctCore.Interfaces.Models.Localization;
 using OcctCore.Interfaces.Models.Schedule;
-using OcctCore.Interfaces.Models.Tests;
 using OcctCore.Models.Localization;
 using OcctCore.Models.Tests;
 using OcctCoreGui.Interfaces.Services.Theme;
@@ -15,7 +13,6 @@ using OcctCoreGui.Models.Icons;
 using OcctCoreGui.TemplatedControls.Indicators;
 using OcctCoreGui.Helpers;
 using OcctCoreGui.Translations.Formatters;
-using OcctCore.Interfaces.Models.Whea;
 using OcctCore.Helpers.Extensions;
 using ReactiveUI;
 

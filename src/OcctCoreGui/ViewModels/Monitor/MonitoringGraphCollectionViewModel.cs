@@ -54,7 +54,7 @@ public class MonitoringGraphCollectionViewModel : ViewModelBase, IMonitoringGrap
             .Filter(s => s.IsEnabled)
             .Transform(s => s.SensorClass)
             .ToCollection()
-            .Select<IReadOnlyCollection<Models.Monitoring.SensorClass>, Func<ISensor, bool>>(items =>
+            .Select<IReadOnlyCollection<OcctCore.Models.Monitoring.SensorClass>, Func<ISensor, bool>>(items =>
             {
                 bool Filter(ISensor sensor)
                 {
@@ -71,7 +71,7 @@ public class MonitoringGraphCollectionViewModel : ViewModelBase, IMonitoringGrap
             .Filter(s => s.IsEnabled)
             .Transform(s => s.DeviceType)
             .ToCollection()
-            .Select<IReadOnlyCollection<Models.SysInfo.DeviceType>, Func<ISensor, bool>>(items =>
+            .Select<IReadOnlyCollection<OcctCore.Models.SysInfo.DeviceType>, Func<ISensor, bool>>(items =>
             {
                 bool Filter(ISensor sensor)
                 {

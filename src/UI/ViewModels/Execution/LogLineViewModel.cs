@@ -1,17 +1,13 @@
 using System.Reactive.Linq;
 using Avalonia.Media;
 using ReactiveUI;
-using OcctCore.Extensions;
 using OcctCore.Helpers;
 using OcctCore.Interfaces.Models;
 using OcctCore.Interfaces.Models.Localization;
 using OcctCore.Interfaces.Models.Logging;
-using OcctCore.Interfaces.Models.Tests;
-using OcctCore.Interfaces.Repositories.Settings;
 using OcctCoreGui.Interfaces.Services.Theme;
 using OcctCore.Models.Tests;
 using OcctCoreGui.Interfaces.ViewModels.Execution;
-using OcctCoreGui.Interfaces.ViewModels.Schedule;
 using System;
 using Material.Icons;
 

@@ -1,9 +1,7 @@
 using Avalonia.Media;
 using Material.Icons;
-using OcctCore.Extensions;
 using Splat;
 using OcctCore.Interfaces.Models;
-using OcctCore.Interfaces.Models.Tests;
 using ReactiveUI;
 using OcctCoreGui.Interfaces.ViewModels.Execution;
 using System;
@@ -13,10 +11,6 @@ using OcctCore;
 using OcctCore.Interfaces.Models.Localization;
 using OcctCore.Interfaces.Models.Schedule;
 using OcctCore.Models.Schedule;
-using OcctCoreGui.Interfaces.ViewModels.Hardware;
-using OcctCoreGui.Interfaces.ViewModels.Schedule;
-using OcctCoreGui.ViewModels.Hardware;
-using OcctCoreGui.ViewModels.Schedule;
 
 namespace OcctCoreGui.ViewModels.Execution
 {

@@ -4,7 +4,6 @@ using Newtonsoft.Json.Bson;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCoreGui.Interfaces.ViewModels.Monitor;
 using OcctCoreGui.Models.Icons;
-using OcctCoreGui.Resources;
 using OxyPlot;
 using OxyPlot.Axes;
 using OxyPlot.Series;

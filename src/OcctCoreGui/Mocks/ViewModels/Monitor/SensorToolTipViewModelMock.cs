@@ -3,7 +3,6 @@ using Material.Icons;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCoreGui.Interfaces.ViewModels.Monitor;
 using OcctCoreGui.Models.Icons;
-using OcctCoreGui.Resources;
 using ReactiveUI;
 using System.Reactive.Linq;
 using System.Threading;

@@ -1,6 +1,5 @@
 using OcctCore.Interfaces.Models.Localization;
 using OcctCore.Models.Tests.CpuBench;
-using OcctCore.Models.Tests.Mock;
 using ReactiveUI;
 
 namespace OcctCoreGui.ViewModels.Execution.Summaries;

@@ -2,7 +2,6 @@ using System.Reactive.Linq;
 using DynamicData;
 using OcctCore.Interfaces.Models.Localization;
 using OcctCore.Interfaces.Models.SysInfo;
-using OcctCore.Interfaces.Models.Tests.CpuBench;
 using OcctCore.Models.Tests.CpuBench;
 using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;
 using ReactiveUI;

@@ -2,7 +2,6 @@ using System;
 using System.Reactive.Linq;
 using OcctCore.Helpers;
 using OcctCore.Interfaces.Models.Localization;
-using OcctCore.Interfaces.Models.Tests.CpuOcct;
 using OcctCore.Models.Tests.CpuOnlyOcct;
 using OcctCore.Models.Tests.CpuOcct;
 using OcctCore.Models.Tests;

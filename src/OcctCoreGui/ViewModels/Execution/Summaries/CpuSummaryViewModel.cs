@@ -2,7 +2,6 @@ using System;
 using System.Reactive.Linq;
 using OcctCore.Helpers;
 using OcctCore.Interfaces.Models.Localization;
-using OcctCore.Interfaces.Models.Tests.CpuOcct;
 using OcctCore.Models.Tests;
 using OcctCore.Models.Tests.CpuOcct;
 using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;

@@ -3,7 +3,6 @@ using System.Reactive.Linq;
 using DynamicData.Binding;
 using OcctCore.Helpers;
 using OcctCore.Interfaces.Models.Localization;
-using OcctCore.Interfaces.Models.Tests.GpuUnreal;
 using OcctCore.Models.Tests;
 using OcctCore.Models.Tests.GpuUnreal;
 using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;

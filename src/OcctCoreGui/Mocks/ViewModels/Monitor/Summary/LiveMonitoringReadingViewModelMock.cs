@@ -1,5 +1,6 @@
 using Avalonia.Media;
 using OcctCore.Interfaces.Models.Monitoring;
+using OcctCoreGui.Interfaces.ViewModels.Monitor;
 using OcctCoreGui.Interfaces.ViewModels.Monitor.Live;
 using ReactiveUI;
 

@@ -17,7 +17,7 @@ namespace OcctCoreGui.Mocks.ViewModels.Execution
         public ScheduleExecutionAreaViewModelMock()
         {
 	        ScheduleExecutionViewModel = new ScheduleExecutionViewModelMock();
-	        IconKind = MaterialIconKind.MemberExpand;
+	        IconKind = MaterialIconKind.ChevronDown;
 	        ExpandCollapseCommand = ReactiveCommand.Create(() =>
 	        {
 		        IsCondensed = !IsCondensed;

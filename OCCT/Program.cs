@@ -1,0 +1,9 @@
+using OcctCoreGui.Bootstrappers.EditionPlatformSpecific;
+
+namespace OCCT;
+
+public static class Program
+{
+    [STAThread]
+    public static void Main(string[] args) => new CoreGuiBootstrapLinuxPersonal().Run(args);
+}

@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace OcctCore.Interfaces.Models.Monitoring;
+
+public interface IMonitoring
+{
+    ObservableCollection<ISensor> Sensors { get; }
+}

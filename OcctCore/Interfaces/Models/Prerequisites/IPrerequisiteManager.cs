@@ -1,0 +1,5 @@
+namespace OcctCore.Interfaces.Models.Prerequisites;
+
+public interface IPrerequisiteManager
+{
+}

@@ -1,0 +1,7 @@
+namespace OcctCore.Interfaces.Services.Steam;
+
+public interface ISteamworksService
+{
+    bool IsSteamRunning { get; }
+    bool IsSteamDeck { get; }
+}

@@ -1,0 +1,9 @@
+namespace OcctCore.Models.StabilityCertificate;
+
+public enum StabilityCertificateLevel
+{
+    Bronze,
+    Silver,
+    Gold,
+    Platinum
+}

@@ -1,0 +1,8 @@
+namespace OcctCore.Models.SysInfo.Cpu;
+
+public enum CpuCoreType
+{
+    Standard,
+    Performance,
+    Efficiency
+}

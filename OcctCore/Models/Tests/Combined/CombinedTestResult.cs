@@ -1,0 +1,5 @@
+namespace OcctCore.Models.Tests.Combined;
+
+public class CombinedTestResult : TestResult
+{
+}

@@ -1,0 +1,5 @@
+namespace OcctCore.Models.Tests.GpuOcct;
+
+public class GpuComputeTestResult : TestResult
+{
+}

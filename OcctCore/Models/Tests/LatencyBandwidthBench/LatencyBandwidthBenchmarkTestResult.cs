@@ -1,0 +1,5 @@
+namespace OcctCore.Models.Tests.LatencyBandwidthBench;
+
+public class LatencyBandwidthBenchmarkTestResult : TestResult
+{
+}

@@ -1,0 +1,5 @@
+namespace OcctCoreGui.Bootstrappers.EditionSpecific;
+
+public abstract class CoreGuiBootstrapPersonal : CoreGuiBootstrap
+{
+}
