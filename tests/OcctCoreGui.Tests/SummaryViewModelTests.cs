@@ -8,6 +8,8 @@ using OcctCore.Models.Tests.GpuUnreal;
 using OcctCore.Models.Tests.Vram;
 using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;
 using OcctCoreGui.ViewModels.Execution.Summaries;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
 using Xunit;
 
 namespace OcctCoreGui.Tests;
@@ -19,9 +21,13 @@ public class SummaryViewModelTests
     private static ISummaryLineViewModel LineFactory(string key, bool highlighted) =>
         new SummaryLineViewModel(Translator, key, highlighted);
 
-    private static string[] Lines(ISummaryViewModel summary) => summary.Lines.Select(l => l.Line).ToArray();
+    private static string[] Lines(ISummaryViewModel summary)
+    {
+        Dispatcher.UIThread.RunJobs();
+        return summary.Lines.Select(l => l.Line).ToArray();
+    }
 
-    [Fact]
+    [AvaloniaFact]
     public void CpuSummary_ShowsItsResultAndFollowsTheCycles()
     {
         var result = new CpuOcctTestResult
@@ -35,10 +41,11 @@ public class SummaryViewModelTests
         Assert.Equal(["Large data set", "Extreme mode", "Variable", "AVX2", "2048 MB", "8 thread(s)", "3 cycle(s)"], Lines(summary));
 
         result.Cycle = 4;
+        Dispatcher.UIThread.RunJobs();
         Assert.Equal("4 cycle(s)", summary.Lines[^1].Line);
     }
 
-    [Fact]
+    [AvaloniaFact]
     public void CpuOnlySummary_ShowsItsResult()
     {
         var summary = new CpuOnlySummaryViewModel(Translator, LineFactory)
@@ -53,7 +60,7 @@ public class SummaryViewModelTests
         Assert.Equal(["Normal mode", "Steady", "Auto", "512 MB", "2 thread(s)", "1 cycle(s)"], Lines(summary));
     }
 
-    [Fact]
+    [AvaloniaFact]
     public void CpuBenchmarkSummary_ShowsItsResult()
     {
         var summary = new CpuBenchmarkSummaryViewModel(Translator, LineFactory, null)
@@ -65,7 +72,7 @@ public class SummaryViewModelTests
         Assert.Equal(["Multi thread", "AVX-512"], Lines(summary));
     }
 
-    [Fact]
+    [AvaloniaFact]
     public void Gpu3dStandardSummary_ShowsItsResult()
     {
         var summary = new Gpu3dStandardSummaryViewModel(Translator, LineFactory)
@@ -76,7 +83,7 @@ public class SummaryViewModelTests
         Assert.Equal(["Error detection", "Shader complexity 3", "90 %"], Lines(summary));
     }
 
-    [Fact]
+    [AvaloniaFact]
     public void Gpu3dAdaptiveSummary_ShowsTheLinesOfTheIntensityType()
     {
         var result = new GpuUnrealTestResult
@@ -93,7 +100,7 @@ public class SummaryViewModelTests
         Assert.Equal(["Steady", "Heavy intensity", "70"], Lines(summary));
     }
 
-    [Fact]
+    [AvaloniaFact]
     public void VramSummary_ShowsItsResult()
     {
         var summary = new VramSummaryViewModel(Translator, LineFactory)

@@ -38,8 +38,8 @@ namespace OcctCoreGui.Services.SoftwareUpdate
         private readonly IPrerequisiteManager _prerequisiteManager;
         private readonly IThemeService _themeService;
         private readonly IFolderService _folderService;
-        private const string ApiUrl = "https://api.updates.example/";
-        private const string WebsiteUrl = "https://www.updates.example/";
+        private static readonly string ApiUrl = Environment.GetEnvironmentVariable("OCCT_API_URL") ?? "https://api.updates.example/";
+        private static readonly string WebsiteUrl = Environment.GetEnvironmentVariable("OCCT_WEBSITE_URL") ?? "https://www.updates.example/";
         private const string ReleaseAction = "api/occt/latest";
 
         private OcctRelease? _newRelease;
