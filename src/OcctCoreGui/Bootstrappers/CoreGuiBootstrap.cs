@@ -60,6 +60,7 @@ public abstract class CoreGuiBootstrap
         AppBuilder.Configure(() => new App { Bootstrap = this })
             .UsePlatformDetect()
             .UseReactiveUI()
+            .LogToTrace()
             .AfterSetup(_ => RxApp.DefaultExceptionHandler = new ReactiveExceptionHandler())
             .StartWithClassicDesktopLifetime(args);
 
