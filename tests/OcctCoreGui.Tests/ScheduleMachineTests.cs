@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using OcctCore.Dto.Schedule;
 using OcctCore.Interfaces.Models.Localization;
@@ -61,15 +59,6 @@ public class ScheduleMachineTests
             Assert.True(DateTime.UtcNow < deadline, "timed out");
             await Task.Delay(20);
         }
-    }
-
-    private static int FreePort()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     [AvaloniaFact]
@@ -233,70 +222,54 @@ public class ScheduleMachineTests
     [AvaloniaFact]
     public async Task Upload_SetsTheCertificateUrl_ThatShowsTheResult()
     {
-        var port = FreePort();
+        var port = TestApp.WebApiPort;
         using var server = new WebApiServer(port, "1.0.0", null);
         server.Start();
-        Environment.SetEnvironmentVariable("OCCT_API_URL", $"http://127.0.0.1:{port}/");
-        try
+        var settings = new TestSettings();
+        settings.Values.AllowSolronorUpload = true;
+        var uploader = new ScheduleExecutionUploader();
+        var machine = Machine(settings, _ => new DelegateEngine((result, _, _, _) =>
         {
-            var settings = new TestSettings();
-            settings.Values.AllowSolronorUpload = true;
-            var uploader = new ScheduleExecutionUploader();
-            var machine = Machine(settings, _ => new DelegateEngine((result, _, _, _) =>
-            {
-                result.Cycle = 7;
-                return Task.CompletedTask;
-            }), uploader);
+            result.Cycle = 7;
+            return Task.CompletedTask;
+        }), uploader);
 
-            await machine.StartAsync(Schedule(OcctScheduleType.OneTime, Period(TestType.CPU_AVX, 0)));
-            var execution = machine.Execution;
-            await Until(() => execution.StabilityCertificateUrl != null);
+        await machine.StartAsync(Schedule(OcctScheduleType.OneTime, Period(TestType.CPU_AVX, 0)));
+        var execution = machine.Execution;
+        await Until(() => execution.StabilityCertificateUrl != null);
 
-            Assert.StartsWith($"http://127.0.0.1:{port}/certificate/", execution.StabilityCertificateUrl);
-            Assert.Equal(UploadStatus.Success, uploader.UploadResult.UploadStatus);
-            var certificate = JObject.Parse(await new HttpClient().GetStringAsync(execution.StabilityCertificateUrl));
-            Assert.Equal(("OneTime", "Finished", "CPU_AVX", 7),
-                ((string)certificate["scheduleType"], (string)certificate["state"], (string)certificate["tests"]![0]!["testType"], (int)certificate["tests"][0]["cycles"]));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("OCCT_API_URL", null);
-        }
+        Assert.StartsWith($"http://127.0.0.1:{port}/certificate/", execution.StabilityCertificateUrl);
+        Assert.Equal(UploadStatus.Success, uploader.UploadResult.UploadStatus);
+        var certificate = JObject.Parse(await new HttpClient().GetStringAsync(execution.StabilityCertificateUrl));
+        Assert.Equal(("OneTime", "Finished", "CPU_AVX", 7),
+            ((string)certificate["scheduleType"], (string)certificate["state"], (string)certificate["tests"]![0]!["testType"], (int)certificate["tests"][0]["cycles"]));
     }
 
     [AvaloniaFact]
     public async Task Upload_WaitsForTheSetting_FailsWithoutServer_AndARetrySucceeds()
     {
-        var port = FreePort();
-        Environment.SetEnvironmentVariable("OCCT_API_URL", $"http://127.0.0.1:{port}/");
-        try
-        {
-            var settings = new TestSettings();
-            var uploader = new ScheduleExecutionUploader();
-            var machine = Machine(settings, _ => new DelegateEngine((_, _, _, _) => Task.CompletedTask), uploader);
-            var schedule = Schedule(OcctScheduleType.StabilityCertificate, Period(TestType.CPU_AVX2, 0));
+        var port = TestApp.WebApiPort;
+        var settings = new TestSettings();
+        var uploader = new ScheduleExecutionUploader();
+        var machine = Machine(settings, _ => new DelegateEngine((_, _, _, _) => Task.CompletedTask), uploader);
+        var schedule = Schedule(OcctScheduleType.StabilityCertificate, Period(TestType.CPU_AVX2, 0));
 
-            await machine.StartAsync(schedule);
-            await Until(() => machine.Execution.State == TestMachineState.Finished);
-            await Task.Delay(200);
-            Assert.Null(uploader.UploadResult); // upload not allowed
+        await machine.StartAsync(schedule);
+        await Until(() => machine.Execution.State == TestMachineState.Finished);
+        await Task.Delay(200);
+        Assert.Null(uploader.UploadResult); // upload not allowed
 
-            settings.Values.AllowSolronorUpload = true;
-            await machine.StartAsync(schedule);
-            await Until(() => uploader.UploadResult != null);
-            Assert.Equal(UploadStatus.Failed, uploader.UploadResult.UploadStatus);
-            Assert.Null(machine.Execution.StabilityCertificateUrl);
+        settings.Values.AllowSolronorUpload = true;
+        await machine.StartAsync(schedule);
+        await Until(() => uploader.UploadResult != null);
+        Assert.Equal(UploadStatus.Failed, uploader.UploadResult.UploadStatus);
+        Assert.Null(machine.Execution.StabilityCertificateUrl);
 
-            using var server = new WebApiServer(port, "1.0.0", null);
-            server.Start();
-            await machine.RetryUploadAsync();
+        using var server = new WebApiServer(port, "1.0.0", null);
+        server.Start();
+        await machine.RetryUploadAsync();
 
-            Assert.Equal(UploadStatus.Success, uploader.UploadResult.UploadStatus);
-            Assert.StartsWith($"http://127.0.0.1:{port}/certificate/", machine.Execution.StabilityCertificateUrl);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("OCCT_API_URL", null);
-        }
+        Assert.Equal(UploadStatus.Success, uploader.UploadResult.UploadStatus);
+        Assert.StartsWith($"http://127.0.0.1:{port}/certificate/", machine.Execution.StabilityCertificateUrl);
     }
 }
