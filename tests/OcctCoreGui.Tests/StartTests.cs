@@ -12,6 +12,10 @@ using OcctCoreGui.UserControls.Execution;
 using OcctCoreGui.UserControls.Monitor;
 using OcctCoreGui.UserControls.Monitor.Live;
 using OcctCoreGui.Views;
+using Avalonia.Threading;
+using OcctCore.Dto.Schedule;
+using OcctCore.Models.Tests;
+using ReactiveUI;
 using Xunit;
 
 namespace OcctCoreGui.Tests;
@@ -30,6 +34,47 @@ public class StartTests
         var executionArea = window.GetVisualDescendants().OfType<ScheduleExecutionArea>().Single();
         Assert.IsAssignableFrom<IScheduleExecutionAreaViewModel>(executionArea.DataContext);
         Assert.False(executionArea.IsVisible);
+        window.Close();
+    }
+
+    [AvaloniaFact]
+    public async Task Start_RunsTheScheduleFileNamedOnTheCommandLine()
+    {
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, """{ "ScheduleType": "Custom", "Periods": [ { "TestType": "CPU_SSE", "Duration": "00:00:01" } ] }""");
+        var bootstrap = new CoreGuiBootstrapLinuxPersonal();
+        var window = await bootstrap.StartAsync([file]);
+
+        Assert.Equal(TestType.CPU_SSE, bootstrap.ScheduleMachine.Execution.Schedule.Periods.Single().TestType);
+        Dispatcher.UIThread.RunJobs();
+        var executionArea = window.GetVisualDescendants().OfType<ScheduleExecutionArea>().Single();
+        Assert.True(executionArea.IsVisible);
+        await bootstrap.ScheduleMachine.StopAsync();
+        window.Close();
+    }
+
+    [AvaloniaFact]
+    public async Task Schedule_ShowsTheSummaryOfEachTestResult()
+    {
+        var bootstrap = new CoreGuiBootstrapLinuxPersonal();
+        var window = await bootstrap.StartAsync([]);
+        var area = (IScheduleExecutionAreaViewModel)window.GetVisualDescendants().OfType<ScheduleExecutionArea>().Single().DataContext!;
+        var summaries = new List<string>();
+        area.WhenAnyValue(x => x.ScheduleExecutionViewModel.SummaryViewModel)
+            .Subscribe(summary => summaries.Add(summary?.GetType().Name));
+        TestType[] testTypes = [TestType.CPU_AVX, TestType.OCCT_CPU_LINPACK, TestType.OCCT_LINPACK, TestType.RAM,
+            TestType.GPU_3D, TestType.GPU_FURMARK, TestType.GPU_CUDA, TestType.GPU_MEMORY, TestType.POWER_SUPPLY, TestType.DRIVE];
+
+        await bootstrap.ScheduleMachine.StartAsync(new ScheduleDto
+        {
+            Periods = testTypes.Select(t => new SchedulePeriodDto { TestType = t, Duration = TimeSpan.FromMilliseconds(50) }).ToList()
+        });
+        for (var i = 0; i < 200 && bootstrap.ScheduleMachine.Execution.State != TestMachineState.Finished; i++)
+            await Task.Delay(20);
+
+        Assert.Equal(["CpuSummaryViewModel", "CpuOnlySummaryViewModel", "CpuBenchmarkSummaryViewModel",
+            "LatencyBenchmarkSummaryViewModel", "Gpu3dStandardSummaryViewModel", "Gpu3dAdaptiveSummaryViewModel",
+            "GpuComputeSummaryViewModel", "VramSummaryViewModel", "CombinedSummaryViewModel"], summaries.Where(s => s != null).Distinct());
         window.Close();
     }
 

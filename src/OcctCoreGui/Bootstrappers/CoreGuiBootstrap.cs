@@ -30,7 +30,9 @@ using OcctCoreGui.Helpers;
 using OcctCoreGui.Interfaces.ViewModels.Execution;
 using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;
 using OcctCoreGui.Interfaces.ViewModels.Monitor;
+using OcctCoreGui.Interfaces.Services.Snackbar;
 using OcctCoreGui.Services.Monitoring;
+using OcctCoreGui.Services.Snackbar;
 using OcctCoreGui.Services.SoftwareUpdate;
 using OcctCoreGui.Services.Theme;
 using OcctCoreGui.ViewModels;
@@ -38,6 +40,7 @@ using OcctCoreGui.ViewModels.Execution;
 using OcctCoreGui.ViewModels.Execution.Summaries;
 using OcctCoreGui.ViewModels.Monitor;
 using OcctCoreGui.ViewModels.Monitor.Live;
+using OcctCoreGui.ViewModels.Snackbar;
 using OcctCoreGui.ViewModels.Splash;
 using OcctCoreGui.Views;
 using OcctCoreGui.Views.Splash;
@@ -55,6 +58,7 @@ public abstract class CoreGuiBootstrap
     public ThemeService ThemeService { get; private set; }
     public IScheduleMachine ScheduleMachine { get; private set; }
     public SoftwareUpdateMachine SoftwareUpdateMachine { get; private set; }
+    public ISnackbarService SnackbarService { get; private set; }
 
     public void Run(string[] args) =>
         AppBuilder.Configure(() => new App { Bootstrap = this })
@@ -111,6 +115,8 @@ public abstract class CoreGuiBootstrap
             };
         }
 
+        SnackbarService = new SnackbarService((message, snackbarType) =>
+            new SnackbarViewModel(translator, ThemeService, message, snackbarType));
         window.Show();
         splashScreen.Close();
         if (!_baseBootstrap.IsOsSupported) return window;
