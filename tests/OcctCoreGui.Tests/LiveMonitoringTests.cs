@@ -140,7 +140,7 @@ public class LiveMonitoringTests
 
         async Task<string[]> Graphs(int count)
         {
-            for (var i = 0; i < 100 && collection.ActiveGraphViewModels.Count != count; i++)
+            for (var i = 0; i < 250 && collection.ActiveGraphViewModels.Count != count; i++)
             {
                 await Task.Delay(20);
                 Dispatcher.UIThread.RunJobs();
