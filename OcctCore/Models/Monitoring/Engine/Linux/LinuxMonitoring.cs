@@ -22,9 +22,11 @@ public sealed class LinuxMonitoring : IMonitoring, IDisposable
     private readonly string _root;
     private readonly List<(HwInfoSensor Sensor, Func<double?> Read)> _readers = new();
     private readonly bool _readsCpuInfoClocks;
+    private readonly bool _readsMemory;
     private Dictionary<string, (double Total, double Idle)> _previousStat;
     private Dictionary<string, (double Total, double Idle)> _stat;
     private Dictionary<int, double> _cpuInfoClocks = new();
+    private double? _memoryUsedMb;
     private readonly long _created = Stopwatch.GetTimestamp();
     private Timer _timer;
 
@@ -66,10 +68,11 @@ public sealed class LinuxMonitoring : IMonitoring, IDisposable
         var memory = (MemoryInfos)sysInfo.MemoryInfos;
         if (ReadMemoryUsedMb() is not null)
         {
+            _readsMemory = true;
             memory.MemoryLoadSensor = Add(new HwInfoSensor("Memory Load", "Memory", DeviceType.Memory, SensorClass.Loads,
-                UnitOfMeasurement.Percentage), () => ReadMemoryUsedMb() / memory.Size * 100);
+                UnitOfMeasurement.Percentage), () => _memoryUsedMb / memory.Size * 100);
             memory.PhysicalMemoryUsedSensor = Add(new HwInfoSensor("Physical Memory Used", "Memory", DeviceType.Memory,
-                SensorClass.Loads, UnitOfMeasurement.MB), ReadMemoryUsedMb);
+                SensorClass.Loads, UnitOfMeasurement.MB), () => _memoryUsedMb);
         }
 
         AddHwmonSensors(chips);
@@ -97,6 +100,7 @@ public sealed class LinuxMonitoring : IMonitoring, IDisposable
         _previousStat = _stat;
         _stat = ReadStat();
         if (_readsCpuInfoClocks) _cpuInfoClocks = ReadCpuInfoClocks();
+        if (_readsMemory) _memoryUsedMb = ReadMemoryUsedMb();
         var readings = _readers.Select(r => (r.Sensor, Value: r.Read()))
             .Where(r => r.Value is { } value && double.IsFinite(value)).ToList();
         // The GUI binds the sensors: they change on its thread.
