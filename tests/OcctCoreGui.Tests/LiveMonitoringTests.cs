@@ -1,6 +1,11 @@
 using System.Collections.ObjectModel;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.Input;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCore.Interfaces.Models.SysInfo;
 using OcctCore.Interfaces.Models.SysInfo.Cpu;
@@ -19,8 +24,11 @@ using OcctCoreGui.Interfaces.ViewModels.Monitor;
 using OcctCoreGui.Models.Monitoring.Summary;
 using OcctCoreGui.Services.Monitoring;
 using OcctCoreGui.Services.Theme;
+using OcctCoreGui.UserControls.Monitor;
 using OcctCoreGui.ViewModels.Monitor;
 using OcctCoreGui.ViewModels.Monitor.Live;
+using OxyPlot.Avalonia;
+using OxyPlot.Series;
 using Xunit;
 
 namespace OcctCoreGui.Tests;
@@ -156,5 +164,37 @@ public class LiveMonitoringTests
         settings.Values.DeviceTypeStates.Single(s => s.DeviceType == DeviceType.Memory).IsEnabled = true;
         settings.Values.MonitoringTextFilter = "memory";
         Assert.Equal(["Memory Load"], await Graphs(1));
+    }
+
+    [AvaloniaFact]
+    public async Task Graph_PressingTheLineShowsItsValueAndUnitUntilReleased()
+    {
+        var translator = new Translator();
+        var temperature = Sensor("CPU Package", SensorClass.Temperature, UnitOfMeasurement.Celsius);
+        var viewModel = new MonitoringGraphViewModel(temperature, NewThemeService(new Settings(Path.GetTempFileName() + ".json")),
+            translator, (x, tip) => new SensorToolTipViewModel(translator, x, tip)) { IsAreaVisible = true };
+        foreach (var value in new[] { 40, 50, 60, 55 })
+            temperature.Update(value);
+        for (var i = 0; i < 250 && (viewModel.PlotModel?.Series.FirstOrDefault() as AreaSeries)?.Points.Count != 4; i++)
+        {
+            await Task.Delay(20);
+            Dispatcher.UIThread.RunJobs();
+        }
+        var window = new Window { Width = 400, Height = 300, Content = new MonitoringGraph { DataContext = viewModel, ParentOpacity = 1 } };
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        var plotView = window.GetVisualDescendants().OfType<PlotView>().Single();
+        var series = (AreaSeries)viewModel.PlotModel.Series[0];
+        var onLine = series.Transform(series.Points[2]);
+        var point = plotView.TranslatePoint(new Point(onLine.X, onLine.Y), window)!.Value;
+        TrackerControl Tracker() => plotView.GetVisualDescendants().OfType<TrackerControl>().SingleOrDefault();
+
+        window.MouseDown(point, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal("60 °C", Tracker()?.GetVisualDescendants().OfType<TextBlock>().Single().Text);
+
+        window.MouseUp(point, MouseButton.Left);
+        Dispatcher.UIThread.RunJobs();
+        Assert.Null(Tracker());
     }
 }
