@@ -1,9 +1,11 @@
 // Stand-in for the product's native stress engines (CPU, memory, GPU, VRAM, drive test programs): every test
-// gets the same plain checksum workload on the CPU.
+// gets the same plain checksum workload on the CPU; the memory a CPU test uses is its threads' buffers.
 using System.Numerics;
 using System.Reactive.Concurrency;
 using OcctCore.Interfaces.Models.Tests;
 using OcctCore.Models.Tests;
+using OcctCore.Models.Tests.CpuOcct;
+using OcctCore.Models.Tests.CpuOnlyOcct;
 using ReactiveUI;
 
 namespace OcctCore.Models.Schedule;
@@ -19,6 +21,9 @@ public class StressEngine : ITestEngine
 
     public async Task RunAsync(TestResult result, int threadCount, Action<string> reportError, CancellationToken token)
     {
+        var memoryUsed = (int)((long)threadCount * BufferLength * sizeof(ulong) >> 20);
+        if (result is CpuOcctTestResult cpu) RxApp.MainThreadScheduler.Schedule(() => cpu.MemoryUsed = memoryUsed);
+        if (result is CpuOnlyOcctTestResult cpuOnly) RxApp.MainThreadScheduler.Schedule(() => cpuOnly.MemoryUsed = memoryUsed);
         var workers = Task.WhenAll(Enumerable.Range(1, threadCount).Select(thread =>
             Task.Factory.StartNew(() => Work(thread, reportError, token), TaskCreationOptions.LongRunning)));
         while (await Task.WhenAny(workers, Task.Delay(250)) != workers) PublishCycles(result);

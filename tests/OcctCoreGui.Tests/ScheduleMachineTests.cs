@@ -81,6 +81,7 @@ public class ScheduleMachineTests
         Assert.True(execution.Elapsed >= execution.TotalDuration);
         Assert.Equal([TestType.CPU_AVX2, TestType.OCCT_VRAM], execution.PeriodExecutions.Select(p => p.TestType));
         Assert.All(execution.PeriodExecutions, p => Assert.True(p.Result.Cycle > 0));
+        Assert.True(((CpuOcctTestResult)execution.PeriodExecutions[0].Result).MemoryUsed > 0);
         Assert.Equal(TestType.OCCT_VRAM, execution.CurrentSchedulePeriodExecution.TestType);
         Assert.Equal(
             [("", "Started"), ("CPU", "Started"), ("CPU", "Ended"), ("VRAM", "Started"), ("VRAM", "Ended"), ("", "Finished")],
@@ -165,7 +166,8 @@ public class ScheduleMachineTests
             (TestType.OCCT_COMBINED, typeof(CombinedTestResult), "{}"),
             (TestType.POWER_SUPPLY, typeof(CombinedTestResult), "{}"),
             (TestType.DRIVE, null, "{}"),
-            (TestType.DRIVE_PATTERN, null, "{}")
+            (TestType.DRIVE_PATTERN, null, "{}"),
+            (TestType.OCCT_LINPACK, typeof(CpuBenchmarkTestResult), """{ "Threads": "MultiThread" }""")
         ];
 
         await machine.StartAsync(Schedule(OcctScheduleType.Custom, table.Select(t => Period(t.TestType, 0, settings: t.Settings)).ToArray()));
@@ -182,6 +184,7 @@ public class ScheduleMachineTests
         Assert.Equal(CpuOcctInstructionSet.Avx512, ((CpuOnlyOcctTestResult)runs[3].Result).OcctInstructionSet);
         Assert.Equal((CpuBenchmarkThreads.SingleThread, CpuBenchmarkInstructionSet.Avx),
             (((CpuBenchmarkTestResult)runs[4].Result).Threads, ((CpuBenchmarkTestResult)runs[4].Result).InstructionSet));
+        Assert.Equal((1, Environment.ProcessorCount), (runs[4].ThreadCount, runs[16].ThreadCount));
         Assert.Equal((Gpu3dMode.NoErrorDetection, 3), (((Gpu3dTestResult)runs[7].Result).Mode, ((Gpu3dTestResult)runs[7].Result).ShaderComplexity));
         Assert.Equal((GpuUnrealIntensityType.Switch, TimeSpan.FromSeconds(5)),
             (((GpuUnrealTestResult)runs[8].Result).IntensityType, ((GpuUnrealTestResult)runs[8].Result).VariableIntensityIncreaseInterval));

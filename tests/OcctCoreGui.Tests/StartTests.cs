@@ -49,6 +49,9 @@ public class StartTests
         Dispatcher.UIThread.RunJobs();
         var executionArea = window.GetVisualDescendants().OfType<ScheduleExecutionArea>().Single();
         Assert.True(executionArea.IsVisible);
+        window.CaptureRenderedFrame();
+        Assert.Contains("CPU", executionArea.GetVisualDescendants().OfType<ScheduleExecutionStatusCondensed>().Single()
+            .GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text));
         await bootstrap.ScheduleMachine.StopAsync();
         window.Close();
     }

@@ -117,6 +117,7 @@ public class ScheduleMachine : ReactiveObject, IScheduleMachine
         var threadCount = period.Settings.Value<int?>("ThreadCount") ?? 0;
         if (threadCount == 0) threadCount = Environment.ProcessorCount;
         var result = CreateResult(period, threadCount);
+        if (result is CpuBenchmarkTestResult { Threads: CpuBenchmarkThreads.SingleThread }) threadCount = 1;
         var periodExecution = new SchedulePeriodExecution(period.TestType, result);
         Post(() =>
         {
