@@ -1,4 +1,6 @@
 using Avalonia.Controls;
+using System.Reflection;
+using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.VisualTree;
@@ -15,6 +17,7 @@ using OcctCoreGui.Views;
 using Avalonia.Threading;
 using OcctCore.Dto.Schedule;
 using OcctCore.Models.Tests;
+using OcctCore.Services.Folder;
 using ReactiveUI;
 using Xunit;
 
@@ -49,11 +52,47 @@ public class StartTests
         Dispatcher.UIThread.RunJobs();
         var executionArea = window.GetVisualDescendants().OfType<ScheduleExecutionArea>().Single();
         Assert.True(executionArea.IsVisible);
+        var condensed = executionArea.GetVisualDescendants().OfType<ScheduleExecutionStatusCondensed>().Single();
+        for (var i = 0; i < 250 && bootstrap.ScheduleMachine.Execution.CurrentSchedulePeriodExecution is null; i++)
+            await Task.Delay(20);
         window.CaptureRenderedFrame();
-        Assert.Contains("CPU", executionArea.GetVisualDescendants().OfType<ScheduleExecutionStatusCondensed>().Single()
-            .GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text));
+        Assert.Contains("CPU", condensed.GetVisualDescendants().OfType<TextBlock>().Select(t => t.Text));
         await bootstrap.ScheduleMachine.StopAsync();
         window.Close();
+    }
+
+    // The program's lifetime ends the dispatcher on shutdown; this one records the exit code (Avalonia lets no
+    // class implement the interface, so it is a runtime proxy).
+    public class Lifetime : DispatchProxy
+    {
+        public string[] Args { get; set; }
+        public int? ExitCode { get; private set; }
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            if (method.Name == nameof(IClassicDesktopStyleApplicationLifetime.Shutdown)) ExitCode = (int)args[0];
+            return method.Name == "get_Args" ? Args : null;
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task Start_WithAnUnreadableScheduleFile_LogsTheErrorAndShutsDownWithCode1()
+    {
+        var file = Path.GetTempFileName();
+        File.WriteAllText(file, """{ "ScheduleType": "Custom", "Periods": [ { "TestType": "CPU_TURBO" } ] }""");
+        var desktop = DispatchProxy.Create<IClassicDesktopStyleApplicationLifetime, Lifetime>();
+        var lifetime = (Lifetime)(object)desktop;
+        lifetime.Args = [file];
+        var windows = new List<Window>();
+        using var opened = Window.WindowOpenedEvent.AddClassHandler(typeof(Window), (window, _) => windows.Add((Window)window));
+
+        new CoreGuiBootstrapLinuxPersonal().Start(desktop);
+        for (var i = 0; i < 500 && lifetime.ExitCode is null; i++)
+            await Task.Delay(20);
+
+        Assert.Equal(1, lifetime.ExitCode);
+        Assert.Contains("CPU_TURBO", File.ReadAllText(Path.Combine(FolderService.ConfigPath, "error.log")));
+        windows.ForEach(window => window.Close());
     }
 
     [AvaloniaFact]

@@ -5,6 +5,9 @@ using Avalonia.ReactiveUI;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 [assembly: AvaloniaTestApplication(typeof(OcctCoreGui.Tests.TestApp))]
+// One application and UI thread for the whole run, as in the program: the cores that Start tests leave running
+// post their sensor updates to it (a dispatcher made per test would see them come from a foreign thread).
+[assembly: AvaloniaTestIsolation(AvaloniaTestIsolationLevel.PerAssembly)]
 
 namespace OcctCoreGui.Tests;
 

@@ -18,6 +18,7 @@ public class ScheduleExecution : ReactiveObject, IScheduleExecution
     private TimeSpan _elapsed;
     private TestLogLineType _maxTestLogLineType = TestLogLineType.Ok;
     private int _errors;
+    private int _wheaErrors;
     private string _stabilityCertificateUrl;
 
     public ScheduleExecution(ScheduleDto schedule)
@@ -30,7 +31,15 @@ public class ScheduleExecution : ReactiveObject, IScheduleExecution
     public ScheduleDto Schedule { get; }
     public ReadOnlyObservableCollection<ILogLine> Log { get; }
     public TimeSpan TotalDuration { get; }
-    public int WheaErrors => 0;
+
+    /// <summary>
+    ///     The hardware (memory) errors the kernel reported since the start.
+    /// </summary>
+    public int WheaErrors
+    {
+        get => _wheaErrors;
+        set => this.RaiseAndSetIfChanged(ref _wheaErrors, value);
+    }
 
     /// <summary>
     ///     The periods started so far, in order.

@@ -9,6 +9,7 @@ using OcctCore.Interfaces.Models.Schedule;
 using OcctCore.Interfaces.Models.Settings;
 using OcctCore.Interfaces.Models.Tests;
 using OcctCore.Interfaces.Services.TestServerCommunication;
+using OcctCore.Models.SysInfo.Linux;
 using OcctCore.Models.Tests;
 using OcctCore.Models.Tests.Combined;
 using OcctCore.Models.Tests.CpuBench;
@@ -33,14 +34,16 @@ public class ScheduleMachine : ReactiveObject, IScheduleMachine
     private readonly ISettings _settings;
     private readonly IScheduleExecutionUploader _uploader;
     private readonly Func<TestType, ITestEngine> _engineFactory;
+    private readonly string _root;
     private readonly object _gate = new();
     private ScheduleExecution _execution;
     private CancellationTokenSource _stop;
     private Task _run = Task.CompletedTask;
 
     public ScheduleMachine(ITranslator translator, ISettings settings, IScheduleExecutionUploader uploader,
-        Func<TestType, ITestEngine> engineFactory)
+        Func<TestType, ITestEngine> engineFactory, string root = "/")
     {
+        _root = root;
         _translator = translator;
         _settings = settings;
         _uploader = uploader;
@@ -85,8 +88,17 @@ public class ScheduleMachine : ReactiveObject, IScheduleMachine
 
     private async Task RunAsync(ScheduleExecution execution, Stopwatch clock, CancellationToken stop)
     {
-        var timer = new Timer(_ => Post(() => execution.Elapsed = clock.Elapsed), null,
-            TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
+        // Hardware errors: the rise of the kernel's memory error counts since the start.
+        var edacErrors = SysFs.ReadEdacErrors(_root);
+        var timer = new Timer(_ =>
+        {
+            var wheaErrors = (int)(SysFs.ReadEdacErrors(_root) - edacErrors);
+            Post(() =>
+            {
+                execution.Elapsed = clock.Elapsed;
+                execution.WheaErrors = wheaErrors;
+            });
+        }, null, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
         Post(() => execution.State = TestMachineState.Running);
         foreach (var period in execution.Schedule.Periods)
         {

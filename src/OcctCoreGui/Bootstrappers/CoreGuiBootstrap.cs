@@ -13,6 +13,7 @@ using OcctCore.Interfaces.Models.Logging;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCore.Interfaces.Models.Schedule;
 using OcctCore.Models.Schedule;
+using OcctCore.Models.SysInfo.Linux;
 using OcctCore.Models.Tests.Combined;
 using OcctCore.Models.Tests.CpuBench;
 using OcctCore.Models.Tests.CpuOcct;
@@ -74,7 +75,7 @@ public abstract class CoreGuiBootstrap
         {
             if (task.Exception != null)
             {
-                ExceptionService.HandleExceptionAsync(task.Exception).Wait();
+                Task.Run(() => ExceptionService.HandleExceptionAsync(task.Exception)).Wait();
                 desktop.Shutdown(1);
             }
             else
@@ -153,7 +154,8 @@ public abstract class CoreGuiBootstrap
 
         var uploader = new ScheduleExecutionUploader();
         var reportService = new ReportService(translator);
-        ScheduleMachine = new ScheduleMachine(translator, settings, uploader, _ => new StressEngine());
+        ScheduleMachine = new ScheduleMachine(translator, settings, uploader, _ => new StressEngine(),
+            (_baseBootstrap.SysInfo as LinuxSysInfo)?.Root ?? "/");
 
         ISummaryLineViewModel SummaryLineFactory(string key, bool isHighlighted) =>
             new SummaryLineViewModel(translator, key, isHighlighted);

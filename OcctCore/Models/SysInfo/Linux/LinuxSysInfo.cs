@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCore.Interfaces.Models.SysInfo;
 using OcctCore.Interfaces.Models.SysInfo.Cpu;
@@ -47,13 +48,30 @@ public class LinuxSysInfo : ISysInfo
         CpuInfos = cpuInfos;
 
         MemoryInfos = new MemoryInfos { Size = SysFs.ReadMemInfo(root).GetValueOrDefault("MemTotal") / 1024 };
+
+        // Each DRM card with a device (its connectors, cardN-*, are not cards) is a GPU, in N order.
+        var drm = SysFs.Path(root, "sys/class/drm");
+        var cards = Directory.Exists(drm) ? Directory.GetDirectories(drm, "card*") : [];
+        foreach (var card in cards.Where(c => Regex.IsMatch(System.IO.Path.GetFileName(c), @"^card\d+$"))
+                     .OrderBy(c => int.Parse(System.IO.Path.GetFileName(c)[4..], CultureInfo.InvariantCulture)))
+        {
+            var device = System.IO.Path.Combine(card, "device");
+            if (!Directory.Exists(device)) continue;
+            string Read(string file) => SysFs.ReadLine(System.IO.Path.Combine(device, file));
+            var driver = System.IO.Path.GetFileName(new DirectoryInfo(System.IO.Path.Combine(device, "driver")).LinkTarget);
+            GpuInfos.GpuChipSysInfos.Add(new GpuChip(GpuInfos.GpuChipSysInfos.Count,
+                Read("product_name") ?? $"{driver} {Read("vendor")?.Replace("0x", "")}:{Read("device")?.Replace("0x", "")}".Trim(), device)
+            {
+                TotalMemory = (SysFs.ReadNumber(System.IO.Path.Combine(device, "mem_info_vram_total")) ?? 0) / 1024 / 1024
+            });
+        }
     }
 }
 
 public class CpuInfos : ICpuInfos
 {
     public List<ICpuChip> CpuChips { get; } = new();
-    public double TJunction { get; init; }
+    public double TJunction { get; set; }
     public double MaxTdp { get; init; }
     public double Frequency { get; init; }
 }
@@ -91,6 +109,23 @@ public class MemoryInfos : IMemoryInfos
 public class GpuInfos : IGpuInfos
 {
     public List<IGpuChip> GpuChipSysInfos { get; } = new();
+}
+
+/// <summary>
+///     A GPU; Device is its DRM card's device folder.
+/// </summary>
+public class GpuChip(int id, string name, string device) : IGpuChip
+{
+    public int Id { get; } = id;
+    public string Name { get; } = name;
+    public string Device { get; } = device;
+    public double TotalMemory { get; init; }
+    public List<ISensor> CoreTemperatureSensors { get; } = new();
+    public List<ISensor> CoreVoltageSensors { get; } = new();
+    public List<ISensor> PowerSensors { get; } = new();
+    public List<ISensor> UsageSensors { get; } = new();
+    public List<ISensor> CoreFrequencySensors { get; } = new();
+    public List<ISensor> MemoryUsageSensors { get; } = new();
 }
 
 /// <summary>
@@ -143,6 +178,16 @@ public static class SysFs
         .Select(l => l.Split(':', 2))
         .Where(kv => kv.Length == 2)
         .ToDictionary(kv => kv[0], kv => double.Parse(kv[1].Replace("kB", "").Trim(), CultureInfo.InvariantCulture));
+
+    /// <summary>
+    ///     The memory errors the kernel's EDAC reports, corrected and uncorrected, over every memory controller.
+    /// </summary>
+    public static double ReadEdacErrors(string root)
+    {
+        var dir = Path(root, "sys/devices/system/edac/mc");
+        return !Directory.Exists(dir) ? 0 : Directory.GetDirectories(dir, "mc*").Sum(mc =>
+            (ReadNumber(Path(mc, "ce_count")) ?? 0) + (ReadNumber(Path(mc, "ue_count")) ?? 0));
+    }
 
     /// <summary>
     ///     A kernel CPU list such as "0-3,8,10-11".

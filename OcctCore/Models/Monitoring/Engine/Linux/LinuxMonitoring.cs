@@ -14,7 +14,7 @@ namespace OcctCore.Models.Monitoring.Engine.Linux;
 
 /// <summary>
 ///     The monitoring engine on Linux: creates a sensor for each source the machine has
-///     (/proc/stat, cpufreq or /proc/cpuinfo, /proc/meminfo, hwmon, thermal zones, powercap)
+///     (/proc/stat, cpufreq or /proc/cpuinfo, /proc/meminfo, DRM cards, hwmon, thermal zones, powercap)
 ///     and updates them every second once started.
 /// </summary>
 public sealed class LinuxMonitoring : IMonitoring, IDisposable
@@ -75,7 +75,8 @@ public sealed class LinuxMonitoring : IMonitoring, IDisposable
                 SensorClass.Loads, UnitOfMeasurement.MB), () => _memoryUsedMb);
         }
 
-        AddHwmonSensors(chips);
+        var gpuHwmons = AddGpuSensors(sysInfo.GpuInfos.GpuChipSysInfos.Cast<GpuChip>());
+        AddHwmonSensors(chips, (CpuInfos)sysInfo.CpuInfos, memory, gpuHwmons);
         AddThermalZoneSensors();
         AddPowerSensors(chips);
     }
@@ -112,27 +113,76 @@ public sealed class LinuxMonitoring : IMonitoring, IDisposable
 
     public void Dispose() => _timer?.Dispose();
 
-    private void AddHwmonSensors(List<CpuChip> chips)
+    /// <summary>
+    ///     Each GPU's usage and memory used from its device folder, and its readings from the device's hwmon folder;
+    ///     returns the names of those hwmon folders.
+    /// </summary>
+    private HashSet<string> AddGpuSensors(IEnumerable<GpuChip> gpus)
+    {
+        var hwmons = new HashSet<string>();
+        foreach (var gpu in gpus)
+        {
+            void AddGpu(List<ISensor> sensors, string name, SensorClass sensorClass, UnitOfMeasurement unit, string file, double divisor)
+            {
+                if (SysFs.ReadNumber(file) is null) return;
+                sensors.Add(Add(new HwInfoSensor(name, gpu.Name, DeviceType.Gpu, sensorClass, unit), () => SysFs.ReadNumber(file) / divisor));
+            }
+
+            AddGpu(gpu.UsageSensors, "GPU Usage", SensorClass.Loads, UnitOfMeasurement.Percentage, Path.Combine(gpu.Device, "gpu_busy_percent"), 1);
+            AddGpu(gpu.MemoryUsageSensors, "GPU Memory Used", SensorClass.Loads, UnitOfMeasurement.MB, Path.Combine(gpu.Device, "mem_info_vram_used"), 1024 * 1024);
+            foreach (var dir in Numbered(Path.Combine(gpu.Device, "hwmon"), "hwmon*", true))
+            {
+                hwmons.Add(Path.GetFileName(dir));
+                var power = Path.Combine(dir, SysFs.ReadNumber(Path.Combine(dir, "power1_average")) is null ? "power1_input" : "power1_average");
+                AddGpu(gpu.CoreTemperatureSensors, "GPU Temperature", SensorClass.Temperature, UnitOfMeasurement.Celsius, Path.Combine(dir, "temp1_input"), 1000);
+                AddGpu(gpu.CoreVoltageSensors, "GPU Core Voltage", SensorClass.Voltage, UnitOfMeasurement.Volt, Path.Combine(dir, "in0_input"), 1000);
+                AddGpu(gpu.PowerSensors, "GPU Power", SensorClass.Power, UnitOfMeasurement.Watt, power, 1e6);
+                AddGpu(gpu.CoreFrequencySensors, "GPU Clock", SensorClass.Clock, UnitOfMeasurement.MHz, Path.Combine(dir, "freq1_input"), 1e6);
+            }
+        }
+        return hwmons;
+    }
+
+    private void AddHwmonSensors(List<CpuChip> chips, CpuInfos cpuInfos, MemoryInfos memory, HashSet<string> gpuHwmons)
     {
         var cpuHwmons = 0;
         foreach (var dir in Numbered(SysFs.Path(_root, "sys/class/hwmon"), "hwmon*", true))
         {
+            if (gpuHwmons.Contains(Path.GetFileName(dir))) continue;
             var name = SysFs.ReadLine(Path.Combine(dir, "name")) ?? Path.GetFileName(dir);
             var chip = name is "coretemp" or "k10temp" or "zenpower" && cpuHwmons < chips.Count ? chips[cpuHwmons++] : null;
             var fans = Numbered(dir, "fan*_input");
-            var deviceType = chip is not null ? DeviceType.Cpu : fans.Count > 0 ? DeviceType.Motherboard : DeviceType.Other;
+            var deviceType = chip is not null ? DeviceType.Cpu : name is "jc42" or "spd5118" ? DeviceType.Memory
+                : fans.Count > 0 ? DeviceType.Motherboard : DeviceType.Other;
 
-            var temperatures = new List<(HwInfoSensor Sensor, string Label)>();
+            var temperatures = new List<(HwInfoSensor Sensor, string Label, string Input)>();
             foreach (var input in Numbered(dir, "temp*_input").Where(f => SysFs.ReadNumber(f) is not null))
             {
                 var label = SysFs.ReadLine(input.Replace("_input", "_label"));
                 var sensor = Add(new HwInfoSensor(label ?? name, chip?.Name ?? name, deviceType, SensorClass.Temperature,
                     UnitOfMeasurement.Celsius), () => SysFs.ReadNumber(input) / 1000);
-                temperatures.Add((sensor, label));
+                temperatures.Add((sensor, label, input));
             }
             if (chip is not null && temperatures.Count > 0)
-                chip.TemperatureSensors.Add(temperatures.FirstOrDefault(t =>
-                    t.Label?.StartsWith("Package") == true || t.Label == "Tctl", temperatures[0]).Sensor);
+            {
+                var chosen = temperatures.FirstOrDefault(t =>
+                    t.Label?.StartsWith("Package") == true || t.Label == "Tctl", temperatures[0]);
+                chip.TemperatureSensors.Add(chosen.Sensor);
+                if (cpuInfos.TJunction == 0)
+                    cpuInfos.TJunction = (SysFs.ReadNumber(chosen.Input.Replace("_input", "_crit"))
+                                          ?? SysFs.ReadNumber(chosen.Input.Replace("_input", "_max")) ?? 0) / 1000;
+            }
+            if (deviceType == DeviceType.Memory && temperatures.Count > 0)
+                memory.MemoryTemperatureSensor ??= temperatures[0].Sensor;
+
+            foreach (var input in Numbered(dir, "in*_input").Where(f => SysFs.ReadNumber(f) is not null))
+            {
+                var label = SysFs.ReadLine(input.Replace("_input", "_label"));
+                var sensor = Add(new HwInfoSensor(label ?? $"Voltage #{Number(input)}", chip?.Name ?? name, deviceType,
+                    SensorClass.Voltage, UnitOfMeasurement.Volt), () => SysFs.ReadNumber(input) / 1000);
+                if (chip is not null || label?.Contains("vcore", StringComparison.OrdinalIgnoreCase) == true)
+                    (chip ?? chips.FirstOrDefault())?.VCoreSensors.Add(sensor);
+            }
 
             foreach (var input in fans.Where(f => SysFs.ReadNumber(f) is not null))
                 Add(new HwInfoSensor(SysFs.ReadLine(input.Replace("_input", "_label")) ?? $"Fan #{Number(input)}", name,
