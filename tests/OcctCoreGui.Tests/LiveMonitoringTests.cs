@@ -196,5 +196,6 @@ public class LiveMonitoringTests
         window.MouseUp(point, MouseButton.Left);
         Dispatcher.UIThread.RunJobs();
         Assert.Null(Tracker());
+        window.Close();
     }
 }

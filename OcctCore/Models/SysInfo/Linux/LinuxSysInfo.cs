@@ -57,7 +57,8 @@ public class LinuxSysInfo : ISysInfo
         {
             var device = System.IO.Path.Combine(card, "device");
             if (!Directory.Exists(device)) continue;
-            string Read(string file) => SysFs.ReadLine(System.IO.Path.Combine(device, file));
+            // amdgpu leaves product_name empty on some cards.
+            string Read(string file) => SysFs.ReadLine(System.IO.Path.Combine(device, file)) is { Length: > 0 } text ? text : null;
             var driver = System.IO.Path.GetFileName(new DirectoryInfo(System.IO.Path.Combine(device, "driver")).LinkTarget);
             GpuInfos.GpuChipSysInfos.Add(new GpuChip(GpuInfos.GpuChipSysInfos.Count,
                 Read("product_name") ?? $"{driver} {Read("vendor")?.Replace("0x", "")}:{Read("device")?.Replace("0x", "")}".Trim(), device)
