@@ -52,18 +52,18 @@ public class LinuxSysInfo : ISysInfo
         // Each DRM card with a device (its connectors, cardN-*, are not cards) is a GPU, in N order.
         var drm = SysFs.Path(root, "sys/class/drm");
         var cards = Directory.Exists(drm) ? Directory.GetDirectories(drm, "card*") : [];
-        foreach (var card in cards.Where(c => Regex.IsMatch(System.IO.Path.GetFileName(c), @"^card\d+$"))
-                     .OrderBy(c => int.Parse(System.IO.Path.GetFileName(c)[4..], CultureInfo.InvariantCulture)))
+        foreach (var card in cards.Where(c => Regex.IsMatch(Path.GetFileName(c), @"^card\d+$"))
+                     .OrderBy(c => int.Parse(Path.GetFileName(c)[4..], CultureInfo.InvariantCulture)))
         {
-            var device = System.IO.Path.Combine(card, "device");
+            var device = Path.Combine(card, "device");
             if (!Directory.Exists(device)) continue;
             // amdgpu leaves product_name empty on some cards.
-            string Read(string file) => SysFs.ReadLine(System.IO.Path.Combine(device, file)) is { Length: > 0 } text ? text : null;
-            var driver = System.IO.Path.GetFileName(new DirectoryInfo(System.IO.Path.Combine(device, "driver")).LinkTarget);
+            string Read(string file) => SysFs.ReadLine(Path.Combine(device, file)) is { Length: > 0 } text ? text : null;
+            var driver = Path.GetFileName(new DirectoryInfo(Path.Combine(device, "driver")).LinkTarget);
             GpuInfos.GpuChipSysInfos.Add(new GpuChip(GpuInfos.GpuChipSysInfos.Count,
                 Read("product_name") ?? $"{driver} {Read("vendor")?.Replace("0x", "")}:{Read("device")?.Replace("0x", "")}".Trim(), device)
             {
-                TotalMemory = (SysFs.ReadNumber(System.IO.Path.Combine(device, "mem_info_vram_total")) ?? 0) / 1024 / 1024
+                TotalMemory = (SysFs.ReadNumber(Path.Combine(device, "mem_info_vram_total")) ?? 0) / 1024 / 1024
             });
         }
     }
