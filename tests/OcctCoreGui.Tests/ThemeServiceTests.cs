@@ -60,4 +60,14 @@ public class ThemeServiceTests
         Assert.Equal(25d, Resource(1, "Headline1FontSize"));
         Assert.Equal(-1d, settings.Values.FontSizeOffset);
     }
+
+    [AvaloniaFact]
+    public void UsageBarGoesFromBlueThroughYellowToRed()
+    {
+        var themeService = new ThemeService(NewSettings(), new SteamworksService(), new Launcher());
+
+        Assert.Equal(Avalonia.Media.Color.Parse("#00beff"), themeService.GetUsageBarSolidColorBrush(0).Color);
+        // Yellow to red lowers the red and green channels.
+        Assert.Equal(Avalonia.Media.Color.Parse("#D32F2F"), themeService.GetUsageBarSolidColorBrush(100).Color);
+    }
 }

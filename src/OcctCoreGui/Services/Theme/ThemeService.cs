@@ -332,7 +332,7 @@ public class ThemeService : ReactiveObject, IThemeService
     }
     private static byte LinearInterpolation(byte start, byte end, double percentage)
     {
-        return (byte)(start + (byte)Math.Round(percentage * (end - start)));
+        return (byte)Math.Round(start + percentage * (end - start));
     }
     
     private static Avalonia.Media.Color ColorInterpolation(Avalonia.Media.Color start, Avalonia.Media.Color end, double percentage)
