@@ -1,7 +1,10 @@
+using Avalonia.Media.Imaging;
+
 namespace OcctCoreGui.Interfaces.ViewModels;
 
-public interface IStartupErrorViewModel {
+public interface IStartupErrorViewModel
+{
     string ErrorTitle { get; }
     string ErrorDesc { get; }
-    Avalonia.Media.Imaging.Bitmap OcctLogo { get; }
+    Bitmap OcctLogo { get; }
 }

@@ -1,5 +1,10 @@
+using System;
+using OcctCore.Interfaces.Models.Localization;
+using ReactiveUI;
+
 namespace OcctCoreGui.Interfaces.ViewModels;
 
-public interface IViewModelBase : ReactiveUI.IReactiveObject, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyPropertyChanging, Splat.IEnableLogger, System.IDisposable {
-    OcctCore.Interfaces.Models.Localization.ILanguage Language { get; }
+public interface IViewModelBase : IReactiveObject, IDisposable
+{
+    ILanguage Language { get; }
 }

@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+using OcctCore.Interfaces.Models.Monitoring;
+using OcctCoreGui.Models.Monitoring.Summary;
+
 namespace OcctCoreGui.Interfaces.Services.Monitoring;
 
-public interface ILiveMonitoringService {
-    OcctCoreGui.Models.Monitoring.Summary.LiveMonitoring LiveMonitoring { get; }
-    System.Collections.Generic.List<OcctCore.Interfaces.Models.Monitoring.ISensor> Sensors { get; }
+public interface ILiveMonitoringService
+{
+    LiveMonitoring LiveMonitoring { get; }
+    List<ISensor> Sensors { get; }
 }

@@ -1,5 +1,9 @@
+using System;
+using OcctCoreGui.ViewModels.Snackbar;
+
 namespace OcctCoreGui.Interfaces.Services.Snackbar;
 
-public interface ISnackbarService {
-    void PostMessage(string message, OcctCoreGui.ViewModels.Snackbar.SnackbarType snackbarType, System.TimeSpan duration);
+public interface ISnackbarService
+{
+    void PostMessage(string message, SnackbarType snackbarType, TimeSpan duration);
 }

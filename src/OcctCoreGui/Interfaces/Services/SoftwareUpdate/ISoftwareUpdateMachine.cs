@@ -1,12 +1,17 @@
+using System.Threading.Tasks;
+using OcctCore.Models.VersionUpdate;
+using OcctCoreGui.Services.SoftwareUpdate;
+
 namespace OcctCoreGui.Interfaces.Services.SoftwareUpdate;
 
-public interface ISoftwareUpdateMachine {
-    OcctCore.Models.VersionUpdate.OcctRelease NewRelease { get; set; }
+public interface ISoftwareUpdateMachine
+{
+    OcctRelease NewRelease { get; set; }
     float DownloadProgress { get; set; }
-    OcctCoreGui.Services.SoftwareUpdate.SoftwareUpdateMachineState State { get; set; }
+    SoftwareUpdateMachineState State { get; set; }
     bool AutoUpdatesAllowed { get; }
 
     void CheckForUpdateInBackground();
-    System.Threading.Tasks.Task DownloadAsync();
-    System.Threading.Tasks.Task CancelDownloadAsync();
+    Task DownloadAsync();
+    Task CancelDownloadAsync();
 }

@@ -1,24 +1,30 @@
+using Avalonia.Media;
+using Avalonia.Media.Imaging;
+using OcctCore.Models.Settings;
+using OcctCoreGui.Models.Theme;
+
 namespace OcctCoreGui.Interfaces.Services.Theme;
 
-public interface IThemeService {
-    OcctCore.Models.Settings.SkinEnum Skin { get; }
-    OcctCoreGui.Models.Theme.OcctTheme ActiveTheme { get; }
+public interface IThemeService
+{
+    SkinEnum Skin { get; }
+    OcctTheme ActiveTheme { get; }
     double FontSizeOffset { get; set; }
     double MainMenuWidth { get; set; }
-    Avalonia.Media.Imaging.Bitmap OcctLogo { get; set; }
+    Bitmap OcctLogo { get; set; }
     bool IsCollab { get; set; }
-    Avalonia.Media.Imaging.Bitmap CollabLogo { get; set; }
-    Avalonia.Media.Imaging.Bitmap SplashImage { get; set; }
+    Bitmap CollabLogo { get; set; }
+    Bitmap SplashImage { get; set; }
     bool ShowThemeSwitch { get; }
-    OcctCore.Models.Settings.SkinEnum ByteSkin { get; set; }
+    SkinEnum ByteSkin { get; set; }
     int SplashLogoHeight { get; set; }
     bool ShowLogoInMainWindow { get; set; }
 
     string GetStringColor(string name);
-    Avalonia.Media.SolidColorBrush GetSolidColorBrush(string name);
-    Avalonia.Media.Color GetColor(string name);
-    void ApplyTheme(OcctCore.Models.Settings.SkinEnum skin);
+    SolidColorBrush GetSolidColorBrush(string name);
+    Color GetColor(string name);
+    void ApplyTheme(SkinEnum skin);
 
-    Avalonia.Media.SolidColorBrush GetCoreUsageSolidColorBrush(double percentage);
-    Avalonia.Media.SolidColorBrush GetUsageBarSolidColorBrush(double percentage);
+    SolidColorBrush GetCoreUsageSolidColorBrush(double percentage);
+    SolidColorBrush GetUsageBarSolidColorBrush(double percentage);
 }

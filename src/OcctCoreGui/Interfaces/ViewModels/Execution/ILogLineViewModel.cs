@@ -1,12 +1,18 @@
+using System;
+using Avalonia.Media;
+using Material.Icons;
+using OcctCore.Interfaces.Models.Logging;
+
 namespace OcctCoreGui.Interfaces.ViewModels.Execution;
 
-public interface ILogLineViewModel : IViewModelBase, ReactiveUI.IReactiveObject, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyPropertyChanging, Splat.IEnableLogger, System.IDisposable {
-    Material.Icons.MaterialIconKind IconKind { get; }
-    Avalonia.Media.Brush IconBrush { get; }
+public interface ILogLineViewModel : IViewModelBase
+{
+    MaterialIconKind IconKind { get; }
+    Brush IconBrush { get; }
     string LineStr { get; }
     string TimeStr { get; }
-    System.TimeSpan Time { get; }
-    OcctCore.Interfaces.Models.Logging.ILogLine LogLine { get; }
+    TimeSpan Time { get; }
+    ILogLine LogLine { get; }
     string TestName { get; }
     string LogLineCondensed { get; }
 }

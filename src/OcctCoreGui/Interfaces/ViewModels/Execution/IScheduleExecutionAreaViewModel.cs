@@ -1,8 +1,13 @@
+using System.Reactive;
+using Material.Icons;
+using ReactiveUI;
+
 namespace OcctCoreGui.Interfaces.ViewModels.Execution;
 
-public interface IScheduleExecutionAreaViewModel : IViewModelBase, ReactiveUI.IReactiveObject, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyPropertyChanging, Splat.IEnableLogger, System.IDisposable {
+public interface IScheduleExecutionAreaViewModel : IViewModelBase
+{
     bool IsCondensed { get; set; }
     IScheduleExecutionViewModel ScheduleExecutionViewModel { get; }
-    Material.Icons.MaterialIconKind IconKind { get; }
-    ReactiveUI.ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> ExpandCollapseCommand { get; }
+    MaterialIconKind IconKind { get; }
+    ReactiveCommand<Unit, Unit> ExpandCollapseCommand { get; }
 }

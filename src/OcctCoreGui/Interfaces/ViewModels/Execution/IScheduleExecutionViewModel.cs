@@ -1,10 +1,18 @@
+using System.Collections.ObjectModel;
+using System.Reactive;
+using System.Windows.Input;
+using OcctCore.Interfaces.Models.Schedule;
+using OcctCoreGui.Interfaces.ViewModels.Execution.Summaries;
+using ReactiveUI;
+
 namespace OcctCoreGui.Interfaces.ViewModels.Execution;
 
-public interface IScheduleExecutionViewModel : System.IDisposable, IViewModelBase, ReactiveUI.IReactiveObject, System.ComponentModel.INotifyPropertyChanged, System.ComponentModel.INotifyPropertyChanging, Splat.IEnableLogger {
-    System.Collections.ObjectModel.ReadOnlyObservableCollection<ILogLineViewModel> Log { get; }
-    Summaries.ISummaryViewModel SummaryViewModel { get; }
-    System.Windows.Input.ICommand CopyToClipboardCommand { get; }
-    OcctCore.Interfaces.Models.Schedule.IScheduleExecution ScheduleExecution { get; }
+public interface IScheduleExecutionViewModel : IViewModelBase
+{
+    ReadOnlyObservableCollection<ILogLineViewModel> Log { get; }
+    ISummaryViewModel SummaryViewModel { get; }
+    ICommand CopyToClipboardCommand { get; }
+    IScheduleExecution ScheduleExecution { get; }
     IScheduleExecutionStatusViewModel ScheduleExecutionStatusViewModel { get; }
     bool IsScheduleExecuting { get; }
     string ReportSaveDirectory { get; set; }
@@ -13,10 +21,10 @@ public interface IScheduleExecutionViewModel : System.IDisposable, IViewModelBas
     bool ShowRetryButton { get; }
     bool ShowSaveReportButton { get; }
     bool ShowOpenStabilityCertificateButton { get; }
-    ReactiveUI.ReactiveCommand<System.Reactive.Unit, System.Reactive.Unit> OpenStabilityCertificateCommand { get; }
-    System.Windows.Input.ICommand RetryUploadCommand { get; }
-    System.Windows.Input.ICommand StopCommand { get; }
-    System.Windows.Input.ICommand GoBackCommand { get; }
+    ReactiveCommand<Unit, Unit> OpenStabilityCertificateCommand { get; }
+    ICommand RetryUploadCommand { get; }
+    ICommand StopCommand { get; }
+    ICommand GoBackCommand { get; }
     bool ShowButtons { get; set; }
 
     void SaveReport(string file);

@@ -1,3 +1,5 @@
+using Avalonia.Media;
+using Material.Icons;
 using OcctCore.Interfaces.Models.Monitoring;
 using OcctCoreGui.Models.Icons;
 using OxyPlot;
@@ -8,16 +10,16 @@ public interface IMonitoringGraphViewModel : IViewModelBase
 {
     PlotController PlotController { get; set; }
     PlotModel PlotModel { get; set; }
-    Avalonia.Media.SolidColorBrush TitleBgBrush { get; }
+    SolidColorBrush TitleBgBrush { get; }
     ISensor? Sensor { get; }
     double YAxisMinimumMaxValue { get; set; }
     string SensorName { get; }
     string SensorValueStr { get; }
-    Material.Icons.MaterialIconKind SensorClassIconKind { get; }
+    MaterialIconKind SensorClassIconKind { get; }
     string ValueStr { get; }
     bool ShouldUpdate { get; set; }
     bool IsAreaVisible { get; set; }
     ISensorToolTipViewModel SensorToolTipViewModel { get; }
     OcctIconKind OcctTypeIconKind { get; }
-    Avalonia.Media.SolidColorBrush TitleFgBrush { get; }
+    SolidColorBrush TitleFgBrush { get; }
 }

@@ -1,3 +1,4 @@
+using Material.Icons;
 using OcctCoreGui.Models.Icons;
 
 namespace OcctCoreGui.Interfaces.ViewModels.Monitor;
@@ -7,7 +8,7 @@ public interface ISensorToolTipViewModel : IViewModelBase
     string SensorName { get; }
     string DeviceName { get; }
     OcctIconKind OcctTypeIconKind { get; }
-    Material.Icons.MaterialIconKind SensorClassIconKind { get; }
+    MaterialIconKind SensorClassIconKind { get; }
     string ValueStr { get; }
     string MaxValueStr { get; }
     string MinValueStr { get; }
