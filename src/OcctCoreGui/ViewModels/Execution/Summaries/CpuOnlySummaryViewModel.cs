@@ -23,7 +23,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
         public CpuOnlySummaryViewModel(ITranslator translator, Func<string, bool, ISummaryLineViewModel> summaryLineViewModelFactory)
             : base(translator, "TestNames|||Cpu")
         {
-            this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.TestResult).Subscribe(delegate (TestResult testResult)
+            this.WhenAnyValue(x => x.TestResult).Subscribe(testResult =>
             {
                 if (testResult is CpuOnlyOcctTestResult cpuOnlyOcctTestResult)
                 {
@@ -31,46 +31,37 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 }
             });
 
-            ISummaryLineViewModel cycleLine = summaryLineViewModelFactory("Summary|||Cycle", true);
-            this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.Cycle).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (int cycle)
-            {
-                cycleLine.Value = cycle.ToString();
-            });
+            var cycleLine = summaryLineViewModelFactory("Summary|||Cycle", true);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.Cycle)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(cycle => cycleLine.Value = cycle.ToString());
 
-            ISummaryLineViewModel memoryUsedLine = summaryLineViewModelFactory("Summary|||Default", false);
-            this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.MemoryUsed, (int memoryUsed) => Formatters.MemoryUsageFormatter(memoryUsed)).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string memoryUsed)
-            {
-                memoryUsedLine.Value = memoryUsed;
-            });
+            var memoryUsedLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.MemoryUsed, memoryUsed => Formatters.MemoryUsageFormatter(memoryUsed))
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(memoryUsed => memoryUsedLine.Value = memoryUsed);
 
-            ISummaryLineViewModel threadCountLine = summaryLineViewModelFactory("Summary|||ThreadCount", true);
-            this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.ThreadCount).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (int threadCount)
-            {
-                threadCountLine.Value = threadCount.ToString();
-            });
+            var threadCountLine = summaryLineViewModelFactory("Summary|||ThreadCount", true);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.ThreadCount)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(threadCount => threadCountLine.Value = threadCount.ToString());
 
-            ISummaryLineViewModel instructionSetLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable = this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.OcctInstructionSet, (CpuOnlySummaryViewModel x) => x._translator.LanguageName, (CpuOcctInstructionSet instructionSet, string languageName) => _translator.Language.Translations[GetInstructionSetKey(instructionSet)].Value);
-            observable.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string instructionSet)
-            {
-                instructionSetLine.Value = instructionSet;
-            });
+            var instructionSetLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.OcctInstructionSet, x => x._translator.LanguageName, (instructionSet, _) => _translator.Language.Translations[GetInstructionSetKey(instructionSet)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(instructionSet => instructionSetLine.Value = instructionSet);
 
-            ISummaryLineViewModel loadTypeLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable2 = this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.LoadType, (CpuOnlySummaryViewModel x) => x._translator.LanguageName, (CpuOcctLoadType instructionSet, string languageName) => _translator.Language.Translations[GetLoadTypeKey(instructionSet)].Value);
-            observable2.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string loadType)
-            {
-                loadTypeLine.Value = loadType;
-            });
+            var loadTypeLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.LoadType, x => x._translator.LanguageName, (loadType, _) => _translator.Language.Translations[GetLoadTypeKey(loadType)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(loadType => loadTypeLine.Value = loadType);
 
-            ISummaryLineViewModel modeLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable3 = this.WhenAnyValue((CpuOnlySummaryViewModel x) => x.CpuOnlyOcctResult.Mode, (CpuOnlySummaryViewModel x) => x._translator.LanguageName, (CpuOcctMode mode, string languageName) => _translator.Language.Translations[GetModeKey(mode)].Value);
-            observable3.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string mode)
-            {
-                modeLine.Value = mode;
-            });
+            var modeLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOnlyOcctResult.Mode, x => x._translator.LanguageName, (mode, _) => _translator.Language.Translations[GetModeKey(mode)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(mode => modeLine.Value = mode);
 
-            _linesList.Edit(delegate (DynamicData.IExtendedList<ISummaryLineViewModel> lines)
+            _linesList.Edit(lines =>
             {
                 lines.Add(modeLine);
                 lines.Add(loadTypeLine);
@@ -88,7 +79,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctDataSet.Small => "CpuTest|||Small",
                 CpuOcctDataSet.Medium => "CpuTest|||Medium",
                 CpuOcctDataSet.Large => "CpuTest|||Large",
-                _ => throw new ArgumentOutOfRangeException("dataSet", dataSet, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(dataSet), dataSet, null),
             };
         }
 
@@ -101,7 +92,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctInstructionSet.Avx2 => "Common|||Avx2",
                 CpuOcctInstructionSet.Avx512 => "Common|||Avx512",
                 CpuOcctInstructionSet.Auto => "Common|||Auto",
-                _ => throw new ArgumentOutOfRangeException("instructionSet", instructionSet, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(instructionSet), instructionSet, null),
             };
         }
 
@@ -111,7 +102,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
             {
                 CpuOcctLoadType.Variable => "CpuTest|||Variable",
                 CpuOcctLoadType.Steady => "CpuTest|||Steady",
-                _ => throw new ArgumentOutOfRangeException("loadType", loadType, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(loadType), loadType, null),
             };
         }
 
@@ -121,7 +112,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
             {
                 CpuOcctMode.Normal => "CpuTest|||Normal",
                 CpuOcctMode.Extreme => "CpuTest|||Extreme",
-                _ => throw new ArgumentOutOfRangeException("mode", mode, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(mode), mode, null),
             };
         }
 
@@ -132,7 +123,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctThreads.Auto => "Common|||Auto",
                 CpuOcctThreads.Fixed => "CpuTest|||ThreadMode_Fixed",
                 CpuOcctThreads.Advanced => "Common|||Advanced",
-                _ => throw new ArgumentOutOfRangeException("threads", threads, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(threads), threads, null),
             };
         }
     }

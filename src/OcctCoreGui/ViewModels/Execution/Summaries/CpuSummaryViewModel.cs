@@ -22,7 +22,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
         public CpuSummaryViewModel(ITranslator translator, Func<string, bool, ISummaryLineViewModel> summaryLineViewModelFactory)
             : base(translator, "TestNames|||Cpu")
         {
-            this.WhenAnyValue((CpuSummaryViewModel x) => x.TestResult).Subscribe(delegate (TestResult testResult)
+            this.WhenAnyValue(x => x.TestResult).Subscribe(testResult =>
             {
                 if (testResult is CpuOcctTestResult cpuOcctTestResult)
                 {
@@ -30,53 +30,42 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 }
             });
 
-            ISummaryLineViewModel cycleLine = summaryLineViewModelFactory("Summary|||Cycle", true);
-            this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.Cycle).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (int cycle)
-            {
-                cycleLine.Value = cycle.ToString();
-            });
+            var cycleLine = summaryLineViewModelFactory("Summary|||Cycle", true);
+            this.WhenAnyValue(x => x.CpuOcctResult.Cycle)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(cycle => cycleLine.Value = cycle.ToString());
 
-            ISummaryLineViewModel memoryUsedLine = summaryLineViewModelFactory("Summary|||Default", false);
-            this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.MemoryUsed, (int memoryUsed) => Formatters.MemoryUsageFormatter(memoryUsed)).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string memoryUsed)
-            {
-                memoryUsedLine.Value = memoryUsed;
-            });
+            var memoryUsedLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOcctResult.MemoryUsed, memoryUsed => Formatters.MemoryUsageFormatter(memoryUsed))
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(memoryUsed => memoryUsedLine.Value = memoryUsed);
 
-            ISummaryLineViewModel threadCountLine = summaryLineViewModelFactory("Summary|||ThreadCount", true);
-            this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.ThreadCount).ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (int threadCount)
-            {
-                threadCountLine.Value = threadCount.ToString();
-            });
+            var threadCountLine = summaryLineViewModelFactory("Summary|||ThreadCount", true);
+            this.WhenAnyValue(x => x.CpuOcctResult.ThreadCount)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(threadCount => threadCountLine.Value = threadCount.ToString());
 
-            ISummaryLineViewModel dataSetLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable = this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.DataSet, (CpuSummaryViewModel x) => x._translator.LanguageName, (CpuOcctDataSet dataSet, string languageName) => _translator.Language.Translations[GetDataSetKey(dataSet)].Value);
-            observable.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string dataSet)
-            {
-                dataSetLine.Value = dataSet;
-            });
+            var dataSetLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOcctResult.DataSet, x => x._translator.LanguageName, (dataSet, _) => _translator.Language.Translations[GetDataSetKey(dataSet)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(dataSet => dataSetLine.Value = dataSet);
 
-            ISummaryLineViewModel instructionSetLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable2 = this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.OcctInstructionSet, (CpuSummaryViewModel x) => x._translator.LanguageName, (CpuOcctInstructionSet instructionSet, string languageName) => _translator.Language.Translations[GetInstructionSetKey(instructionSet)].Value);
-            observable2.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string instructionSet)
-            {
-                instructionSetLine.Value = instructionSet;
-            });
+            var instructionSetLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOcctResult.OcctInstructionSet, x => x._translator.LanguageName, (instructionSet, _) => _translator.Language.Translations[GetInstructionSetKey(instructionSet)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(instructionSet => instructionSetLine.Value = instructionSet);
 
-            ISummaryLineViewModel loadTypeLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable3 = this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.LoadType, (CpuSummaryViewModel x) => x._translator.LanguageName, (CpuOcctLoadType instructionSet, string languageName) => _translator.Language.Translations[GetLoadTypeKey(instructionSet)].Value);
-            observable3.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string loadType)
-            {
-                loadTypeLine.Value = loadType;
-            });
+            var loadTypeLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOcctResult.LoadType, x => x._translator.LanguageName, (loadType, _) => _translator.Language.Translations[GetLoadTypeKey(loadType)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(loadType => loadTypeLine.Value = loadType);
 
-            ISummaryLineViewModel modeLine = summaryLineViewModelFactory("Summary|||Default", false);
-            IObservable<string> observable4 = this.WhenAnyValue((CpuSummaryViewModel x) => x.CpuOcctResult.Mode, (CpuSummaryViewModel x) => x._translator.LanguageName, (CpuOcctMode mode, string languageName) => _translator.Language.Translations[GetModeKey(mode)].Value);
-            observable4.ObserveOn(RxSchedulers.MainThreadScheduler).Subscribe(delegate (string mode)
-            {
-                modeLine.Value = mode;
-            });
+            var modeLine = summaryLineViewModelFactory("Summary|||Default", false);
+            this.WhenAnyValue(x => x.CpuOcctResult.Mode, x => x._translator.LanguageName, (mode, _) => _translator.Language.Translations[GetModeKey(mode)].Value)
+                .ObserveOn(RxSchedulers.MainThreadScheduler)
+                .Subscribe(mode => modeLine.Value = mode);
 
-            _linesList.Edit(delegate (DynamicData.IExtendedList<ISummaryLineViewModel> lines)
+            _linesList.Edit(lines =>
             {
                 lines.Add(dataSetLine);
                 lines.Add(modeLine);
@@ -95,7 +84,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctDataSet.Small => "CpuTest|||Small",
                 CpuOcctDataSet.Medium => "CpuTest|||Medium",
                 CpuOcctDataSet.Large => "CpuTest|||Large",
-                _ => throw new ArgumentOutOfRangeException("dataSet", dataSet, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(dataSet), dataSet, null),
             };
         }
 
@@ -108,7 +97,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctInstructionSet.Avx2 => "Common|||Avx2",
                 CpuOcctInstructionSet.Avx512 => "Common|||Avx512",
                 CpuOcctInstructionSet.Auto => "Common|||Auto",
-                _ => throw new ArgumentOutOfRangeException("instructionSet", instructionSet, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(instructionSet), instructionSet, null),
             };
         }
 
@@ -118,7 +107,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
             {
                 CpuOcctLoadType.Variable => "CpuTest|||Variable",
                 CpuOcctLoadType.Steady => "CpuTest|||Steady",
-                _ => throw new ArgumentOutOfRangeException("loadType", loadType, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(loadType), loadType, null),
             };
         }
 
@@ -128,7 +117,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
             {
                 CpuOcctMode.Normal => "CpuTest|||Normal",
                 CpuOcctMode.Extreme => "CpuTest|||Extreme",
-                _ => throw new ArgumentOutOfRangeException("mode", mode, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(mode), mode, null),
             };
         }
 
@@ -139,7 +128,7 @@ namespace OcctCoreGui.ViewModels.Execution.Summaries
                 CpuOcctThreads.Auto => "Common|||Auto",
                 CpuOcctThreads.Fixed => "CpuTest|||ThreadMode_Fixed",
                 CpuOcctThreads.Advanced => "Common|||Advanced",
-                _ => throw new ArgumentOutOfRangeException("threads", threads, null),
+                _ => throw new ArgumentOutOfRangeException(nameof(threads), threads, null),
             };
         }
     }
