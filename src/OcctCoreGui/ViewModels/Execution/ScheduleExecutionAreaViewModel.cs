@@ -42,17 +42,17 @@ namespace OcctCoreGui.ViewModels.Execution
             
             _scheduleExecutionViewModel = this.WhenAnyValue(x => x._scheduleMachine.Execution)
                 .Where(x => x != null && x.Schedule != null)
-                .Select((execution) => scheduleExecutionViewModelFactory(execution, true))
+                .Select(execution => scheduleExecutionViewModelFactory(execution, true))
                 .ToProperty(this, x => x.ScheduleExecutionViewModel);
             
             _iconKind = this.WhenAnyValue(x => x.IsCondensed)
                 .Select(x => x ? MaterialIconKind.ChevronRight : MaterialIconKind.ChevronDown)
                 .ToProperty(this, x => x.IconKind);
 
-            ExpandCollapseCommand = ReactiveCommand.Create((() =>
+            ExpandCollapseCommand = ReactiveCommand.Create(() =>
             {
                 IsCondensed = !IsCondensed;
-            }));
+            });
         }
     }
 }

@@ -53,7 +53,7 @@ public class ScheduleExecutionStatusViewModel : ViewModelBase, IScheduleExecutio
         ScheduleExecution = scheduleExecution;
         _themeService = themeService;
 
-        _isIndicatorAnimated = this.WhenAnyValue<ScheduleExecutionStatusViewModel, bool, TestMachineState>(x => x.ScheduleExecution.State, state => state.IsExecutingState()).ToProperty(this, x => x.IsIndicatorAnimated);
+        _isIndicatorAnimated = this.WhenAnyValue(x => x.ScheduleExecution.State, state => state.IsExecutingState()).ToProperty(this, x => x.IsIndicatorAnimated);
         _indicatorState = this.WhenAnyValue(x => x.ScheduleExecution.MaxTestLogLineType).Select(maxTestLogLineType => maxTestLogLineType switch
         {
             TestLogLineType.Ok => StatusIndicatorState.Ok,
@@ -62,22 +62,18 @@ public class ScheduleExecutionStatusViewModel : ViewModelBase, IScheduleExecutio
             _ => StatusIndicatorState.Ok
         }
         ).ToProperty(this, x => x.IndicatorState);
-        _outerRingBrush = this.WhenAnyValue<ScheduleExecutionStatusViewModel, Brush, TestLogLineType>(x => x.ScheduleExecution.MaxTestLogLineType, GetOuterRingBrush).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.OuterRingBrush);
-        _innerRingBrush = this.WhenAnyValue<ScheduleExecutionStatusViewModel, Brush, TestLogLineType>(x => x.ScheduleExecution.MaxTestLogLineType, GetInnerRingBrush).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.InnerRingBrush);
-        _iconKind = this.WhenAnyValue<ScheduleExecutionStatusViewModel, MaterialIconKind, TestLogLineType>(x => x.ScheduleExecution.MaxTestLogLineType, GetIconKind).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IconKind);
-        _isInfinite = this.WhenAnyValue(x => x.ScheduleExecution.Schedule).Select(schedule => schedule is not null && schedule.Periods.Any(p => p.TestType.IsStability() && p.IsInfinite)).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IsInfinite);
-        _elapsed = this.WhenAnyValue<ScheduleExecutionStatusViewModel, string, TimeSpan>(x => x.ScheduleExecution.Elapsed, TimeFormatter.Format).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.Elapsed);
-        _totalDuration = this.WhenAnyValue<ScheduleExecutionStatusViewModel, string, TimeSpan>(x => x.ScheduleExecution.TotalDuration, TimeFormatter.Format).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.TotalDuration);
-        _isScheduleExecuting = this.WhenAnyValue(x => x.ScheduleExecution.State, state => state.IsExecutingState()).ObserveOn(ReactiveUI.RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IsScheduleExecuting);
+        _outerRingBrush = this.WhenAnyValue(x => x.ScheduleExecution.MaxTestLogLineType, GetOuterRingBrush).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.OuterRingBrush);
+        _innerRingBrush = this.WhenAnyValue(x => x.ScheduleExecution.MaxTestLogLineType, GetInnerRingBrush).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.InnerRingBrush);
+        _iconKind = this.WhenAnyValue(x => x.ScheduleExecution.MaxTestLogLineType, GetIconKind).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IconKind);
+        _isInfinite = this.WhenAnyValue(x => x.ScheduleExecution.Schedule).Select(schedule => schedule is not null && schedule.Periods.Any(p => p.TestType.IsStability() && p.IsInfinite)).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IsInfinite);
+        _elapsed = this.WhenAnyValue(x => x.ScheduleExecution.Elapsed, TimeFormatter.Format).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.Elapsed);
+        _totalDuration = this.WhenAnyValue(x => x.ScheduleExecution.TotalDuration, TimeFormatter.Format).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.TotalDuration);
+        _isScheduleExecuting = this.WhenAnyValue(x => x.ScheduleExecution.State, state => state.IsExecutingState()).ObserveOn(RxSchedulers.MainThreadScheduler).ToProperty(this, x => x.IsScheduleExecuting);
 
         _statusLabel = this.WhenAnyValue(x => x.ScheduleExecution.Errors, x => x.ScheduleExecution.WheaErrors, x => x.Language, x => x._translator.Language.FormattedTranslations.ExecutionErrorsDetected.Value, x => x._translator.Language.FormattedTranslations.WheaErrorsDetected.Value)
             .Where(values    => !string.IsNullOrEmpty(values.Item4) && !string.IsNullOrEmpty(values.Item5))
             .Select(values   => {
-                int errors = values.Item1;
-                int wheaErrors = values.Item2;
-                ILanguage language = values.Item3;
-                string executionErrorsDetectedTranslation = values.Item4;
-                string wheaErrorsDetectedTranslation = values.Item5;
+                var (errors, wheaErrors, language, executionErrorsDetectedTranslation, wheaErrorsDetectedTranslation) = values;
                 
                 if (errors != 0)
                     return string.Format(executionErrorsDetectedTranslation, errors);

@@ -106,7 +106,6 @@ public class ScheduleExecutionViewModel : ViewModelBase, IScheduleExecutionViewM
         _softwareLicense = softwareLicense;
         _scheduleMachine = scheduleMachine;
         _summaryViewModels = summaryViewModels
-            .ToList()
             .ToDictionary(x => x.Key, x => x.Value);
         ScheduleExecutionStatusViewModel = scheduleExecutionStatusViewModelFactory(scheduleExecution);
         
