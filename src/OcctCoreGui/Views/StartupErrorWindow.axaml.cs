@@ -1,6 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
@@ -9,7 +7,7 @@ using Avalonia.Threading;
 
 namespace OcctCoreGui.Views;
 
-public class StartupErrorWindow : Window
+public partial class StartupErrorWindow : Window
 {
     public StartupErrorWindow()
     {
@@ -24,15 +22,5 @@ public class StartupErrorWindow : Window
     private void Button_OnClick(object? sender, RoutedEventArgs e)
     {
         Environment.Exit(0);
-    }
-    
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.3.14.0")]
-    [ExcludeFromCodeCoverage]
-    public void InitializeComponent(bool loadXaml = true, bool attachDevTools = true)
-    {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
     }
 }

@@ -3,7 +3,7 @@ using Avalonia.Markup.Xaml;
 
 namespace OcctCoreGui.UserControls.Execution;
 
-public class LogLine : UserControl
+public partial class LogLine : UserControl
 {
     public LogLine()
     {

@@ -3,7 +3,7 @@ using Avalonia.Markup.Xaml;
 
 namespace OcctCoreGui.UserControls.Execution;
 
-public class LogLineCondensed : UserControl
+public partial class LogLineCondensed : UserControl
 {
     public LogLineCondensed()
     {

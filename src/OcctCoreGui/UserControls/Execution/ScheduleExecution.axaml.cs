@@ -1,6 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
@@ -11,7 +9,7 @@ using OcctCoreGui.Interfaces.ViewModels.Execution;
 
 namespace OcctCoreGui.UserControls.Execution;
 
-public class ScheduleExecution : UserControl
+public partial class ScheduleExecution : UserControl
 {
     private DateTime _lastLogCopy = DateTime.MinValue;
 
@@ -57,15 +55,6 @@ public class ScheduleExecution : UserControl
         catch (Exception exception)
         {
             Console.WriteLine(exception);
-        }
-    }
-
-    [ExcludeFromCodeCoverage]
-    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.3.14.0")]
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml) {
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
         }
     }
 }

@@ -5,17 +5,10 @@ using OcctCoreGui.TemplatedControls.Indicators;
 
 namespace OcctCoreGui.UserControls.Execution;
 
-public class ScheduleExecutionStatusCondensed : UserControl
+public partial class ScheduleExecutionStatusCondensed : UserControl
 {
     public ScheduleExecutionStatusCondensed()
     {
         this.InitializeComponent();
-    }
-
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml) {
-            Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
-        }
     }
 }
