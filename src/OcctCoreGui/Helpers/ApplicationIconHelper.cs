@@ -17,8 +17,7 @@ namespace OcctCoreGui.Helpers
         public static Stream GetIconResourceStream()
         {
             string file = VersionHelper.Edition == OcctEdition.Community ? "OCCT-CM.ico" : "OCCT.ico";
-            var stream = AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/" + file));
-            return stream;
+            return AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/" + file));
         }
 
     }

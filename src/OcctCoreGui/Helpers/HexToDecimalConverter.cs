@@ -38,16 +38,16 @@ namespace OcctCoreGui.Helpers
             if (value is decimal decimalValue)
                 return decimalValue;
 
-            if (value is not string postfixProviderStr || string.IsNullOrWhiteSpace(postfixProviderStr))
+            if (value is not string hexString || string.IsNullOrWhiteSpace(hexString))
                 return BindingOperations.DoNothing;
 
-            postfixProviderStr = postfixProviderStr.Trim();
-            if (postfixProviderStr.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            hexString = hexString.Trim();
+            if (hexString.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
             {
-                postfixProviderStr = postfixProviderStr[2..];
+                hexString = hexString[2..];
             }
 
-            if (int.TryParse(postfixProviderStr, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var result))
+            if (int.TryParse(hexString, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var result))
                 return System.Convert.ToDecimal(result);
 
             return BindingOperations.DoNothing;

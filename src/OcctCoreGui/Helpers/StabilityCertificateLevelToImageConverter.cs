@@ -10,9 +10,9 @@ public class StabilityCertificateLevelToImageConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object param, CultureInfo culture)
     {
-        if (value is not StabilityCertificateLevel platformName) return null;
+        if (value is not StabilityCertificateLevel level) return null;
 
-        return platformName switch
+        return level switch
         {
             StabilityCertificateLevel.Bronze => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.bronze.png"))),
             StabilityCertificateLevel.Silver => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.silver.png"))),

@@ -3,7 +3,10 @@ using OcctCore.Interfaces.Models.SysInfo;
 using OcctCore.Interfaces.Models.SysInfo.Cpu;
 using OcctCore.Interfaces.Models.SysInfo.Gpu;
 using OcctCore.Interfaces.Models.SysInfo.Memory;
+using OcctCore.Models.Monitoring;
+using OcctCore.Models.SysInfo;
 using OcctCoreGui.Interfaces.Services.Monitoring;
+using OcctCoreGui.Models.Monitoring.Live;
 using OcctCoreGui.Models.Monitoring.Summary;
 using System;
 using System.Collections.Generic;
@@ -25,7 +28,6 @@ public class LiveMonitoringService : ILiveMonitoringService
         LiveMonitoring.Sections.Add(GetCpuSection(_sysInfo.CpuInfos));
         LiveMonitoring.Sections.Add(GetMemorySection(_sysInfo.MemoryInfos));
         LiveMonitoring.Sections.Add(GetGpuSection(_sysInfo.GpuInfos));
-        LiveMonitoring.Sections.RemoveAll(s => s == null);
         LiveMonitoring.Sections.RemoveAll(s => s == null);
 
         Sensors = new List<ISensor>();
@@ -49,7 +51,7 @@ public class LiveMonitoringService : ILiveMonitoringService
 
         return new LiveMonitoringSection
         {
-            DeviceType = OcctCore.Models.SysInfo.DeviceType.Cpu,
+            DeviceType = DeviceType.Cpu,
             SubSections = cpuInfos.CpuChips.Select(GetCpuSubSection).ToList()
         };
     }
@@ -61,7 +63,7 @@ public class LiveMonitoringService : ILiveMonitoringService
 
         return new LiveMonitoringSection
         {
-            DeviceType = OcctCore.Models.SysInfo.DeviceType.Gpu,
+            DeviceType = DeviceType.Gpu,
             SubSections = gpuInfos.GpuChipSysInfos.Select(GetGpuSubSection).ToList()
         };
     }
@@ -70,7 +72,7 @@ public class LiveMonitoringService : ILiveMonitoringService
     {
         return new LiveMonitoringSection
         {
-            DeviceType = OcctCore.Models.SysInfo.DeviceType.Memory,
+            DeviceType = DeviceType.Memory,
             SubSections = new List<LiveMonitoringSubSection>
             {
                 GetMemorySubSection(memoryInfos)
@@ -80,7 +82,7 @@ public class LiveMonitoringService : ILiveMonitoringService
 
     public LiveMonitoringSubSection GetCpuSubSection(ICpuChip cpuChip)
     {
-        var ls = new LiveMonitoringSubSection
+        var subSection = new LiveMonitoringSubSection
         {
             Name = _sysInfo.CpuInfos.CpuChips.Count == 1
                 ? cpuChip.Name
@@ -89,51 +91,46 @@ public class LiveMonitoringService : ILiveMonitoringService
 
         if (cpuChip.TemperatureSensors.Any())
         {
-            var sensor = cpuChip.TemperatureSensors.FirstOrDefault();
-            var autoMax = _sysInfo.CpuInfos.TJunction > 0;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, autoMax, false, _sysInfo.CpuInfos.TJunction));
+            var showProgressBar = _sysInfo.CpuInfos.TJunction > 0;
+            subSection.Readings.Add(new LiveMonitoringReading(cpuChip.TemperatureSensors.FirstOrDefault(), showProgressBar, false, _sysInfo.CpuInfos.TJunction));
         }
 
         if (cpuChip.VCoreSensors.Any())
         {
-            var sensor = cpuChip.VCoreSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, false, false));
+            subSection.Readings.Add(new LiveMonitoringReading(cpuChip.VCoreSensors.FirstOrDefault(), false, false));
         }
 
         if (cpuChip.PowerSensors.Any())
         {
-            var sensor = cpuChip.PowerSensors.First();
             var autoMax = _sysInfo.CpuInfos.MaxTdp < 400;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, autoMax, autoMax, _sysInfo.CpuInfos.MaxTdp));
+            subSection.Readings.Add(new LiveMonitoringReading(cpuChip.PowerSensors.First(), autoMax, autoMax, _sysInfo.CpuInfos.MaxTdp));
         }
 
         if (cpuChip.UsageSensor is not null)
         {
-            var sensor = cpuChip.UsageSensor;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, true, 100));
+            subSection.Readings.Add(new LiveMonitoringReading(cpuChip.UsageSensor, true, true, 100));
         }
 
         if (cpuChip.CoreFrequencySensors.Any())
         {
-            var sensor = cpuChip.CoreFrequencySensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, true, _sysInfo.CpuInfos.Frequency));
+            subSection.Readings.Add(new LiveMonitoringReading(cpuChip.CoreFrequencySensors.FirstOrDefault(), true, true, _sysInfo.CpuInfos.Frequency));
         }
 
         foreach (var core in cpuChip.LogicalCores.Where(x => x.UsageSensor is not null))
         {
-            ls.CoreUsages.Add(new Models.Monitoring.Live.LiveMonitoringCoreUsage
+            subSection.CoreUsages.Add(new LiveMonitoringCoreUsage
             {
                 Sensor = core.UsageSensor,
                 CoreType = core.CoreType
             });
         }
 
-        return ls;
+        return subSection;
     }
 
     public LiveMonitoringSubSection GetGpuSubSection(IGpuChip gpuChip)
     {
-        var ls = new LiveMonitoringSubSection
+        var subSection = new LiveMonitoringSubSection
         {
             Name = _sysInfo.GpuInfos.GpuChipSysInfos.Count == 1
                 ? gpuChip.Name
@@ -142,88 +139,77 @@ public class LiveMonitoringService : ILiveMonitoringService
 
         if (gpuChip.CoreTemperatureSensors.Any())
         {
-            var sensor = gpuChip.CoreTemperatureSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, false, 100));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.CoreTemperatureSensors.FirstOrDefault(), true, false, 100));
         }
 
         if (gpuChip.CoreVoltageSensors.Any())
         {
-            var sensor = gpuChip.CoreVoltageSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, false, false));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.CoreVoltageSensors.FirstOrDefault(), false, false));
         }
 
         if (gpuChip.PowerSensors.Any())
         {
-            var sensor = gpuChip.PowerSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, true, 100));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.PowerSensors.FirstOrDefault(), true, true, 100));
         }
 
         if (gpuChip.UsageSensors.Any())
         {
-            var sensor = gpuChip.UsageSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, false, 100));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.UsageSensors.FirstOrDefault(), true, false, 100));
         }
 
         if (gpuChip.CoreFrequencySensors.Any())
         {
-            var sensor = gpuChip.CoreFrequencySensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, false, false));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.CoreFrequencySensors.FirstOrDefault(), false, false));
         }
 
         if (gpuChip.MemoryUsageSensors.Any())
         {
-            var sensor = gpuChip.MemoryUsageSensors.FirstOrDefault();
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, false, gpuChip.TotalMemory));
+            subSection.Readings.Add(new LiveMonitoringReading(gpuChip.MemoryUsageSensors.FirstOrDefault(), true, false, gpuChip.TotalMemory));
         }
 
-        return ls;
+        return subSection;
     }
 
     public LiveMonitoringSubSection GetMemorySubSection(IMemoryInfos memoryInfos)
     {
-        var ls = new LiveMonitoringSubSection
+        var subSection = new LiveMonitoringSubSection
         {
             Name = "Memory"
         };
 
-        // ReSharper disable once AssignNullToNotNullAttribute
-        var memoryTemperature = memoryInfos.MemoryTemperatureSensor;
         if (memoryInfos.MemoryTemperatureSensor is not null)
         {
-            var sensor = memoryTemperature;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, false, false));
+            subSection.Readings.Add(new LiveMonitoringReading(memoryInfos.MemoryTemperatureSensor, false, false));
         }
 
         if (memoryInfos.MemoryLoadSensor is not null)
         {
-            var sensor = memoryInfos.MemoryLoadSensor;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, false, 100));
+            subSection.Readings.Add(new LiveMonitoringReading(memoryInfos.MemoryLoadSensor, true, false, 100));
         }
 
         if (memoryInfos.PhysicalMemoryUsedSensor is not null)
         {
-            var sensor = memoryInfos.PhysicalMemoryUsedSensor;
-            ls.Readings.Add(new LiveMonitoringReading(sensor, true, false, memoryInfos.Size));
+            subSection.Readings.Add(new LiveMonitoringReading(memoryInfos.PhysicalMemoryUsedSensor, true, false, memoryInfos.Size));
         }
 
-        return ls;
+        return subSection;
     }
 
 
     public LiveMonitoringSubSection GetFanSubSection()
     {
-        var ls = new LiveMonitoringSubSection
+        var subSection = new LiveMonitoringSubSection
         {
             Name = "Fans"
         };
 
-        var fans = _monitoring.Sensors.Where(s => s.SensorClass == OcctCore.Models.Monitoring.SensorClass.Fan)
+        var fans = _monitoring.Sensors.Where(s => s.SensorClass == SensorClass.Fan)
             .ToList();
         foreach (var fan in fans)
         {
-            ls.Readings.Add(new LiveMonitoringReading(fan, true, true, 4000));
+            subSection.Readings.Add(new LiveMonitoringReading(fan, true, true, 4000));
         }
 
-        return ls;
+        return subSection;
     }
 }

@@ -11,7 +11,6 @@ using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Threading;
 using CliWrap;
-using CliWrap.Builders;
 using Flurl;
 using Flurl.Http;
 using OcctCore.Helpers;
@@ -244,10 +243,10 @@ namespace OcctCoreGui.Services.SoftwareUpdate
                 DownloadProgressBuffer = 0;
                 var client = new HttpClient();
                 var osStr = OperatingSystem.IsLinux() ? "linux" : "windows";
-                var docUrl = WebsiteUrl.AppendPathSegment($"api/occt/download/edition:{Edition}/os:{osStr}/skin:{(int)_themeService.ByteSkin}");
+                var downloadUrl = WebsiteUrl.AppendPathSegment($"api/occt/download/edition:{Edition}/os:{osStr}/skin:{(int)_themeService.ByteSkin}");
                 if (NewRelease!.Version.Type != OcctReleaseType.Stable)
                 {
-                    docUrl = docUrl.AppendPathSegment("/testing:true");
+                    downloadUrl = downloadUrl.AppendPathSegment("/testing:true");
                 }
                 var filePath = Path.Combine(_folderService.TempPath, NewExeName);
                 if (File.Exists(filePath)) File.Delete(filePath);
@@ -259,7 +258,7 @@ namespace OcctCoreGui.Services.SoftwareUpdate
                 _cancelTokenSource = new CancellationTokenSource();
                 using (var file = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
-                    await client.DownloadDataAsync(docUrl, file, progress, _cancelTokenSource.Token);
+                    await client.DownloadDataAsync(downloadUrl, file, progress, _cancelTokenSource.Token);
                 }
                 DownloadProgressBuffer = 100;
                 DownloadProgress = 100;
@@ -294,7 +293,7 @@ namespace OcctCoreGui.Services.SoftwareUpdate
 
             _ = Cli
                 .Wrap(_folderService.LauncherExePath)
-                .WithArguments((ArgumentsBuilder builder) => { builder.Add(Process.GetCurrentProcess().Id); })
+                .WithArguments(builder => builder.Add(Process.GetCurrentProcess().Id))
                 .WithWorkingDirectory(_folderService.LauncherPath)
                 .WithValidation(CommandResultValidation.None).ExecuteAsync();
             

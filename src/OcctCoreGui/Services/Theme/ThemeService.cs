@@ -353,13 +353,12 @@ public class ThemeService : ReactiveObject, IThemeService
         Avalonia.Media.Color end,
         double percentage)
     {
-        var color = percentage switch
+        return percentage switch
         {
             < 0.5 => ColorInterpolation(start, middle, percentage * 2.0),
             < 0.75 => ColorInterpolation(middle, threeForth, (percentage - 0.5) * 4.0),
             _ => ColorInterpolation(threeForth, end, (percentage - 0.75) * 4),
         };
-        return color;
     }
     private void ApplyPlatformSpecificStyles()
     {
@@ -367,7 +366,7 @@ public class ThemeService : ReactiveObject, IThemeService
         if (app == null) return;
         if (_steamworksService.IsSteamDeck)
         {
-            var steamDeckStyleUri = new Uri($"avares://OCCTCoreGui/Styles/SteamDeck/SteamDeckStyles.axaml");
+            var steamDeckStyleUri = new Uri("avares://OCCTCoreGui/Styles/SteamDeck/SteamDeckStyles.axaml");
             var steamDeckStyle = new StyleInclude(steamDeckStyleUri) { Source = steamDeckStyleUri };
             app.Styles.Add(steamDeckStyle);
         }

@@ -61,7 +61,7 @@ namespace OcctCoreGui.TemplatedControls.Icons
             {
                 var bounds = Bounds;
 
-                int _notchSize = 15;
+                int notchSize = 15;
                 int x = 0;
                 double width = bounds.Width;
                 int y = 0;
@@ -79,7 +79,7 @@ namespace OcctCoreGui.TemplatedControls.Icons
                     StartPoint = new Avalonia.Point(x,height),
                 };
 
-                AddSegment(figure,width, height - _notchSize);
+                AddSegment(figure,width, height - notchSize);
                 AddSegment(figure,width, y);
                 AddSegment(figure,x, y);
 

@@ -19,8 +19,7 @@ public partial class ScheduleExecutionCondensed : UserControl
         if (e.ExtentDelta.Length == 0) 
             return;
             
-        var s = sender as ScrollViewer;
-        s?.ScrollToEnd();
+        (sender as ScrollViewer)?.ScrollToEnd();
     }
 
     public async Task SaveReport()

@@ -39,12 +39,12 @@ public class MonitoringGraphCollectionViewModel : ViewModelBase, IMonitoringGrap
     }
 
     public MonitoringGraphCollectionViewModel(ObservableCollection<ISensor> sensors, ISettings settings,
-        Func<ISensor, IMonitoringGraphViewModel> oxyGraphSingleLineUserControlViewModelFactory, ITranslator translator)
+        Func<ISensor, IMonitoringGraphViewModel> monitoringGraphViewModelFactory, ITranslator translator)
         : base(translator)
     {
         _settings = settings;
 
-        _allGraphViewModels = sensors.Select(oxyGraphSingleLineUserControlViewModelFactory).ToList();
+        _allGraphViewModels = sensors.Select(monitoringGraphViewModelFactory).ToList();
         AllGraphViewModels = new (_allGraphViewModels);
 
         var sensorClassFilterObservable = settings.Values.SensorClassStates

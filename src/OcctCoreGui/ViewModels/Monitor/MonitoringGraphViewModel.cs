@@ -49,7 +49,7 @@ public class MonitoringGraphViewModel : ViewModelBase, IMonitoringGraphViewModel
 	private readonly ObservableAsPropertyHelper<string> _valueStr;
 	private LinearAxis _xAxis;
 	private LinearAxis _yAxis;
-	private double _YAxisMinimumMaxValue;
+	private double _yAxisMinimumMaxValue;
 	private ObservableAsPropertyHelper<SolidColorBrush> _titleFgBrush;
 	#endregion
 	
@@ -91,8 +91,8 @@ public class MonitoringGraphViewModel : ViewModelBase, IMonitoringGraphViewModel
 	public string ValueStr => _valueStr.Value;
 
 	public double YAxisMinimumMaxValue {
-		get => _YAxisMinimumMaxValue;
-		set => this.RaiseAndSetIfChanged(ref _YAxisMinimumMaxValue, value);
+		get => _yAxisMinimumMaxValue;
+		set => this.RaiseAndSetIfChanged(ref _yAxisMinimumMaxValue, value);
 	}
 
 	public ISensorToolTipViewModel SensorToolTipViewModel { get; }
@@ -244,18 +244,15 @@ public class MonitoringGraphViewModel : ViewModelBase, IMonitoringGraphViewModel
 	// Creates the Area series for the current sensor
 	private AreaSeries CreateAreaSeries(ISensor sensor) {
 		UpdateColorBrushes();
-		var lineColor = _lineColor;
-		var fillColor = _fillColor;
 		
-		var serie = new AreaSeries {
+		return new AreaSeries {
 			Tag = sensor,
-			Color = lineColor,
-			Fill = fillColor,
+			Color = _lineColor,
+			Fill = _fillColor,
 			Color2 = OxyColor.Parse("#00FFFFFF"),
 			EdgeRenderingMode = EdgeRenderingMode.PreferSpeed,
 			TrackerFormatString = @"{4:#####0.##} " + sensor.Unit
 		};
-        return serie;
 	}
 	
 	// Updates the axis bounds based on the new values
@@ -291,11 +288,9 @@ public class MonitoringGraphViewModel : ViewModelBase, IMonitoringGraphViewModel
 
 	// Updates the plot based on the current sensor data
 	private void UpdatePlot() {
-		var isNotNull = PlotModel != null;
-		if (!isNotNull) return;
+		if (PlotModel == null) return;
 
-		var areSeriesExist = PlotModel.Series.Count != 0;
-		if (!areSeriesExist) return;
+		if (PlotModel.Series.Count == 0) return;
 		
 		var serie = (AreaSeries) PlotModel.Series[0];
 

@@ -3,6 +3,7 @@ using System.Reactive.Linq;
 using Avalonia.Media.Imaging;
 using OcctCore.Helpers;
 using OcctCore.Interfaces.Models.Localization;
+using OcctCore.Models.VersionUpdate;
 using OcctCoreGui.Interfaces.Services.Theme;
 using OcctCoreGui.Interfaces.ViewModels.Splash;
 using ReactiveUI;
@@ -39,12 +40,12 @@ public class SplashScreenViewModel : ViewModelBase, ISplashScreenViewModel
         Message = _translator.Language["SplashScreen|||Loading"].Value;
         var editionStr = VersionHelper.Edition switch
         {
-            OcctCore.Models.VersionUpdate.OcctEdition.Personal => "Personal",
-            OcctCore.Models.VersionUpdate.OcctEdition.Pro => "Pro",
-            OcctCore.Models.VersionUpdate.OcctEdition.Enterprise => "Enterprise",
-            OcctCore.Models.VersionUpdate.OcctEdition.CommandLine => "Command line",
-            OcctCore.Models.VersionUpdate.OcctEdition.Community => "Personal",
-            OcctCore.Models.VersionUpdate.OcctEdition.Diagnostic => "Diagnostic",
+            OcctEdition.Personal => "Personal",
+            OcctEdition.Pro => "Pro",
+            OcctEdition.Enterprise => "Enterprise",
+            OcctEdition.CommandLine => "Command line",
+            OcctEdition.Community => "Personal",
+            OcctEdition.Diagnostic => "Diagnostic",
             _ => "Personal"
         };
         EditionStr = $"{editionStr} Edition".ToUpperInvariant();

@@ -1,4 +1,5 @@
 using OcctCore.Interfaces.Models.Monitoring;
+using OcctCore.Models.Monitoring;
 using ReactiveUI;
 using System;
 using System.Reactive.Subjects;
@@ -35,7 +36,7 @@ public class LiveMonitoringReading : ReactiveObject
         AutoMax = autoMax;
         Max = max;
 
-        if (sensor.ReadingUnit == OcctCore.Models.Monitoring.UnitOfMeasurement.Percentage)
+        if (sensor.ReadingUnit == UnitOfMeasurement.Percentage)
         {
             Max = 100;
         }

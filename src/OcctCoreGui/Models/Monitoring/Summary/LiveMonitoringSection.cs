@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using OcctCore.Models.SysInfo;
 
 namespace OcctCoreGui.Models.Monitoring.Summary;
 
 public class LiveMonitoringSection
 {
-    public OcctCore.Models.SysInfo.DeviceType DeviceType { get; set; }
+    public DeviceType DeviceType { get; set; }
     public List<LiveMonitoringSubSection> SubSections { get; set; }
 
     public LiveMonitoringSection()
