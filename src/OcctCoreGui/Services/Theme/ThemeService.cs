@@ -8,6 +8,7 @@ using Avalonia.Layout;
 using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
+using Avalonia.Platform;
 using Avalonia.Styling;
 using Avalonia.Threading;
 using Newtonsoft.Json;
@@ -28,10 +29,10 @@ public class ThemeService : ReactiveObject, IThemeService
     private readonly ISettings _settings;
     private readonly ISteamworksService _steamworksService;
     private readonly IFolderService _folderService;
-    private readonly Avalonia.Media.Color _usageBarStartColor = Avalonia.Media.Color.Parse("#00beff");
-    private readonly Avalonia.Media.Color _usageBarMiddleColor = Avalonia.Media.Color.Parse("#4FB63A");
-    private readonly Avalonia.Media.Color _usageBarThreeForthColor = Avalonia.Media.Color.Parse("#e4f107");
-    private readonly Avalonia.Media.Color _usageBarEndColor = Avalonia.Media.Color.Parse("#D32F2F");
+    private readonly Color _usageBarStartColor = Color.Parse("#00beff");
+    private readonly Color _usageBarMiddleColor = Color.Parse("#4FB63A");
+    private readonly Color _usageBarThreeForthColor = Color.Parse("#e4f107");
+    private readonly Color _usageBarEndColor = Color.Parse("#D32F2F");
     private static readonly int FontResourceIndex = 1;
     private static readonly int ThemeResourceIndex = 0;
     private SkinEnum _skin;
@@ -212,7 +213,7 @@ public class ThemeService : ReactiveObject, IThemeService
             var logoPathStr = (string)logoPath;
             OcctLogo = string.IsNullOrEmpty(logoPathStr) || logoPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(Avalonia.Platform.AssetLoader.Open(new Uri(logoPathStr)));   
+                : new Bitmap(AssetLoader.Open(new Uri(logoPathStr)));   
         }
         
         if (theme.Resources.TryGetResource("CollabLogo", null, out var collabLogoPath))
@@ -220,7 +221,7 @@ public class ThemeService : ReactiveObject, IThemeService
             var collabLogoPathStr = (string)collabLogoPath;
             CollabLogo = string.IsNullOrEmpty(collabLogoPathStr) || collabLogoPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(Avalonia.Platform.AssetLoader.Open(new Uri(collabLogoPathStr)));
+                : new Bitmap(AssetLoader.Open(new Uri(collabLogoPathStr)));
         }
 
         if (theme.Resources.TryGetResource("SplashImage", null, out var splashPath))
@@ -228,7 +229,7 @@ public class ThemeService : ReactiveObject, IThemeService
             var splashPathStr = (string)splashPath;
             SplashImage = string.IsNullOrEmpty(splashPathStr) || splashPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(Avalonia.Platform.AssetLoader.Open(new Uri(splashPathStr)));   
+                : new Bitmap(AssetLoader.Open(new Uri(splashPathStr)));   
         }
         
         SplashLogoHeight = skinEnum == SkinEnum.Mono ? 50 : 24;
@@ -268,16 +269,16 @@ public class ThemeService : ReactiveObject, IThemeService
     {
         return GetColor(name).ToString();
     }
-    public Avalonia.Media.Color GetColor(string name)
+    public Color GetColor(string name)
     {
     if (Application.Current == null || !Application.Current.TryFindResource(name, out var resObj))
-        return Avalonia.Media.Color.Parse("White");
+        return Color.Parse("White");
 
     return resObj switch
     {
-        Avalonia.Media.Color colorValue => colorValue,
+        Color colorValue => colorValue,
         SolidColorBrush brush => brush.Color,
-        _ => Avalonia.Media.Color.Parse("White")
+        _ => Color.Parse("White")
     };
     }
     
@@ -335,22 +336,22 @@ public class ThemeService : ReactiveObject, IThemeService
         return (byte)Math.Round(start + percentage * (end - start));
     }
     
-    private static Avalonia.Media.Color ColorInterpolation(Avalonia.Media.Color start, Avalonia.Media.Color end, double percentage)
+    private static Color ColorInterpolation(Color start, Color end, double percentage)
     {
         double p = percentage < 0 ? 0 : percentage;
 
-        return Avalonia.Media.Color.FromArgb(
+        return Color.FromArgb(
             LinearInterpolation(start.A, end.A, p),
             LinearInterpolation(start.R, end.R, p),
             LinearInterpolation(start.G, end.G, p),
             LinearInterpolation(start.B, end.B, p));
     }
 
-    private static Avalonia.Media.Color ColorInterpolation(
-        Avalonia.Media.Color start,
-        Avalonia.Media.Color middle,
-        Avalonia.Media.Color threeForth,
-        Avalonia.Media.Color end,
+    private static Color ColorInterpolation(
+        Color start,
+        Color middle,
+        Color threeForth,
+        Color end,
         double percentage)
     {
         return percentage switch
