@@ -7,6 +7,7 @@ using OcctCore.Interfaces.Models.Localization;
 using OcctCoreGui.Interfaces.Services.Theme;
 using OcctCoreGui.Interfaces.ViewModels.Snackbar;
 using ReactiveUI;
+using System.Reactive;
 
 namespace OcctCoreGui.ViewModels.Snackbar;
 
@@ -18,7 +19,7 @@ public class SnackbarViewModel : ViewModelBase, ISnackbarViewModel
 
     public MaterialIconKind IconKind { get; }
     public IBrush Brush {get; }
-    public ReactiveCommand<SnackbarModel, System.Reactive.Unit> CloseCommand { get; }
+    public ReactiveCommand<SnackbarModel, Unit> CloseCommand { get; }
 
     public SnackbarViewModel(ITranslator translator, IThemeService themeService, string message,
         SnackbarType snackbarType) : base(translator)
@@ -44,7 +45,7 @@ public class SnackbarViewModel : ViewModelBase, ISnackbarViewModel
             _ => themeService.GetSolidColorBrush("HintColorBrush"),
         };
 
-        CloseCommand = ReactiveCommand.Create<SnackbarModel>((snackbar) =>
+        CloseCommand = ReactiveCommand.Create<SnackbarModel>(snackbar =>
         {
             SnackbarHost.Remove(snackbar, "Root", DispatcherPriority.Normal);
         });
