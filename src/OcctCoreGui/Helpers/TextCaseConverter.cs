@@ -11,17 +11,17 @@ public class TextCaseConverter : IValueConverter
 
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        if (value is string lowerText && parameter is string format && targetType.IsAssignableTo(typeof(string)))
+        if (value is string text && parameter is string format && targetType.IsAssignableTo(typeof(string)))
             switch (format)
             {
                 case "upper":
                 case "SQL":
-                    return lowerText.ToUpper();
+                    return text.ToUpper();
                 case "lower":
-                    return lowerText.ToLower();
+                    return text.ToLower();
                 case "title":
                     var txtInfo = new CultureInfo("en-US", false).TextInfo;
-                    return txtInfo.ToTitleCase(lowerText);
+                    return txtInfo.ToTitleCase(text);
             }
 
         return new BindingNotification(new InvalidCastException(), BindingErrorType.Error);

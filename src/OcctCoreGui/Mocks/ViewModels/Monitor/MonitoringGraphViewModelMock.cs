@@ -97,13 +97,13 @@ namespace OcctCoreGui.Mocks.ViewModels.Monitor
 
         private AreaSeries CreateAreaSeries()
         {
-            var RXfg = OxyPlot.OxyColor.Parse("#FDBF6F");
-            var RXModelBg = OxyPlot.OxyColor.Parse("#50FDBF6F");
+            var lineColor = OxyPlot.OxyColor.Parse("#FDBF6F");
+            var fillColor = OxyPlot.OxyColor.Parse("#50FDBF6F");
 
             var series = new AreaSeries
             {
-                Color = RXfg,
-                Fill = RXModelBg,
+                Color = lineColor,
+                Fill = fillColor,
                 Color2 = OxyColor.Parse("#00FFFFFF"),
                 EdgeRenderingMode = OxyPlot.EdgeRenderingMode.PreferSpeed,
             };
