@@ -6,12 +6,14 @@ using Avalonia.Controls.Shapes;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Interactivity;
+using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.VisualTree;
 using Path = Avalonia.Controls.Shapes.Path;
 using Material.Icons;
 using Material.Icons.Avalonia;
 using OcctCore.Models.Localization;
+using OcctCoreGui.Controls;
 using OcctCoreGui.Models.Icons;
 using OcctCoreGui.TemplatedControls.Icons;
 using OcctCoreGui.TemplatedControls.Options;
@@ -169,6 +171,17 @@ public class ControlThemeTests
         Assert.Equal(icon.Data, Visible<Path>(icon).Single().Data);
         Assert.Equal(MaterialIconKind.Fan, Visible<MaterialIcon>(materialIcon).Single().Kind);
         window.Close();
+    }
+
+    [AvaloniaFact]
+    public void WrapPanel_GivesAnOverwideChildItsOwnLine_AndAlignsTheNextLine()
+    {
+        Border Child(double width, double height) => new() { Width = width, Height = height };
+        var panel = new AlignableWrapPanel { HorizontalContentAlignment = HorizontalAlignment.Center, Children = { Child(150, 10), Child(30, 20), Child(30, 20) } };
+        panel.Measure(Size.Infinity);
+        panel.Arrange(new Rect(0, 0, 100, 100));
+
+        Assert.Equal([new Rect(-25, 0, 150, 10), new Rect(20, 10, 30, 20), new Rect(50, 10, 30, 20)], panel.Children.Select(c => c.Bounds));
     }
 
     [AvaloniaFact]

@@ -9,6 +9,7 @@ using Material.Icons;
 using OcctCore.Models.Monitoring;
 using OcctCore.Models.StabilityCertificate;
 using OcctCore.Models.SysInfo;
+using OcctCore.Models.Tests;
 using OcctCoreGui.Helpers;
 using OcctCoreGui.Models.Icons;
 using Xunit;
@@ -86,8 +87,11 @@ public class ConverterTests
         Assert.Equal(
             [MaterialIconKind.Clock, MaterialIconKind.QuestionMark, MaterialIconKind.Fan, MaterialIconKind.QuestionMark,
              MaterialIconKind.QuestionMark, MaterialIconKind.Power, MaterialIconKind.Thermometer, MaterialIconKind.Flash,
-             MaterialIconKind.Usb, MaterialIconKind.Database, MaterialIconKind.SwapVertical, MaterialIconKind.QuestionMark],
+             MaterialIconKind.Brain, MaterialIconKind.Database, MaterialIconKind.SwapVertical, MaterialIconKind.QuestionMark],
             Enum.GetValues<SensorClass>().Cast<object>().Append("Fan").Select(s => sensors.Convert(s, typeof(MaterialIconKind), null, Culture)));
+
+        Assert.All([TestType.CPU_SSE, TestType.CPU_AVX, TestType.CPU_AVX2], t => Assert.Equal(OcctIconKind.Cpu, t.GetOcctIconKind()));
+        Assert.Equal(0, new BooleanVisibilityToOpacityConverter().Convert(null, typeof(double), null, Culture));
     }
 
     [AvaloniaFact]

@@ -73,15 +73,15 @@ public class AlignableWrapPanel : Panel
                 y += lineSize.Height;
 
                 lineSize = sz;
+                start = i;
 
                 if (sz.Width > arrangeBounds.Width)
                 {
-                    ArrangeLine(y, sz, arrangeBounds.Width, i, ++i);
+                    ArrangeLine(y, sz, arrangeBounds.Width, i, i + 1);
                     y += sz.Height;
                     lineSize = new Size();
+                    start = i + 1;
                 }
-
-                start = i;
             }
             else
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Avalonia.Data.Converters;
-using Material.Icons;
 
 namespace OcctCoreGui.Helpers
 {
@@ -14,7 +13,7 @@ namespace OcctCoreGui.Helpers
         public object Convert(object? value, Type targetType, object? param, CultureInfo culture)
         {
             if (value is not bool boolValue)
-                return MaterialIconKind.QuestionMark;
+                return 0;
 
             return boolValue
                 ? 1

@@ -20,7 +20,7 @@ namespace OcctCoreGui.Helpers
 
             return sensorClass switch
             {
-                SensorClass.Usage => MaterialIconKind.Usb,
+                SensorClass.Usage => MaterialIconKind.Brain,
                 SensorClass.Temperature => MaterialIconKind.Thermometer,
                 SensorClass.Fan => MaterialIconKind.Fan,
                 SensorClass.Voltage => MaterialIconKind.Flash,

@@ -12,14 +12,15 @@ public class StabilityCertificateLevelToImageConverter : IValueConverter
     {
         if (value is not StabilityCertificateLevel level) return null;
 
-        return level switch
+        using var stream = AssetLoader.Open(new Uri(level switch
         {
-            StabilityCertificateLevel.Bronze => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.bronze.png"))),
-            StabilityCertificateLevel.Silver => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.silver.png"))),
-            StabilityCertificateLevel.Gold => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.gold.png"))),
-            StabilityCertificateLevel.Platinum => new Bitmap(AssetLoader.Open(new Uri("avares://OCCTCoreGui/Assets/stability.certificate.platinum.png"))),
+            StabilityCertificateLevel.Bronze => "avares://OCCTCoreGui/Assets/stability.certificate.bronze.png",
+            StabilityCertificateLevel.Silver => "avares://OCCTCoreGui/Assets/stability.certificate.silver.png",
+            StabilityCertificateLevel.Gold => "avares://OCCTCoreGui/Assets/stability.certificate.gold.png",
+            StabilityCertificateLevel.Platinum => "avares://OCCTCoreGui/Assets/stability.certificate.platinum.png",
             _ => throw new ArgumentOutOfRangeException()
-        };
+        }));
+        return new Bitmap(stream);
     }
 
     public object ConvertBack(object value, Type targetType, object param, CultureInfo culture)

@@ -22,7 +22,7 @@ public static class TestTypeExtensions
             TestType.GPU_MEMORY => OcctIconKind.Magnifier,
             TestType.OCCT_COMBINED => OcctIconKind.Combined,
             TestType.CPU_AVX => OcctIconKind.Cpu,
-            TestType.CPU_AVX2 => OcctIconKind.Memory,
+            TestType.CPU_AVX2 => OcctIconKind.Cpu,
             TestType.GPU_FURMARK => OcctIconKind.Gpu,
             TestType.OCCT_VRAM => OcctIconKind.Memory,
             TestType.DRIVE_PATTERN => OcctIconKind.Storage,

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using OcctCore.Interfaces.Models.Localization;
+using OcctCore.Models.Localization;
 using OcctCoreGui.Mocks.Models.Localization;
 using ReactiveUI;
 using System;
@@ -13,7 +14,7 @@ namespace OcctCoreGui.Mocks.ViewModels
 
         public ViewModelBaseMock()
         {
-            Language = GetLanguageFromFile(@"C:\git\occt\OcctCore\Resources\Languages\English.lang");
+            Language = GetLanguageFromFile("OcctCore.Resources.Languages.English.lang");
         }
 
         public void Dispose()
@@ -23,7 +24,8 @@ namespace OcctCoreGui.Mocks.ViewModels
 
         private LanguageMock GetLanguageFromFile(string file)
         {
-            var json = File.ReadAllText(file);
+            using var stream = typeof(Translator).Assembly.GetManifestResourceStream(file)!;
+            var json = new StreamReader(stream).ReadToEnd();
             if (string.IsNullOrEmpty(json)) return null;
             else
             {

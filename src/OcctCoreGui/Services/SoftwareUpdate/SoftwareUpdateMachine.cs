@@ -241,7 +241,7 @@ namespace OcctCoreGui.Services.SoftwareUpdate
             {
                 DownloadProgress = 0;
                 DownloadProgressBuffer = 0;
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 var osStr = OperatingSystem.IsLinux() ? "linux" : "windows";
                 var downloadUrl = WebsiteUrl.AppendPathSegment($"api/occt/download/edition:{Edition}/os:{osStr}/skin:{(int)_themeService.ByteSkin}");
                 if (NewRelease!.Version.Type != OcctReleaseType.Stable)

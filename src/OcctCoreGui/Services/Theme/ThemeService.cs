@@ -213,7 +213,7 @@ public class ThemeService : ReactiveObject, IThemeService
             var logoPathStr = (string)logoPath;
             OcctLogo = string.IsNullOrEmpty(logoPathStr) || logoPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(AssetLoader.Open(new Uri(logoPathStr)));   
+                : LoadBitmap(logoPathStr);   
         }
         
         if (theme.Resources.TryGetResource("CollabLogo", null, out var collabLogoPath))
@@ -221,7 +221,7 @@ public class ThemeService : ReactiveObject, IThemeService
             var collabLogoPathStr = (string)collabLogoPath;
             CollabLogo = string.IsNullOrEmpty(collabLogoPathStr) || collabLogoPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(AssetLoader.Open(new Uri(collabLogoPathStr)));
+                : LoadBitmap(collabLogoPathStr);
         }
 
         if (theme.Resources.TryGetResource("SplashImage", null, out var splashPath))
@@ -229,10 +229,15 @@ public class ThemeService : ReactiveObject, IThemeService
             var splashPathStr = (string)splashPath;
             SplashImage = string.IsNullOrEmpty(splashPathStr) || splashPathStr.ToUpper() == "NONE"
                 ? null
-                : new Bitmap(AssetLoader.Open(new Uri(splashPathStr)));   
+                : LoadBitmap(splashPathStr);   
         }
         
         SplashLogoHeight = skinEnum == SkinEnum.Mono ? 50 : 24;
+    }
+    private static Bitmap LoadBitmap(string uri)
+    {
+        using var stream = AssetLoader.Open(new Uri(uri));
+        return new Bitmap(stream);
     }
     private void ApplyFontSize(SkinEnum skinEnum)
     {

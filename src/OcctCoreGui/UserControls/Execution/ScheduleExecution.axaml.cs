@@ -30,7 +30,7 @@ public partial class ScheduleExecution : UserControl
         if (DataContext is not IScheduleExecutionViewModel scheduleViewModel)
             return;
         var res = await FileDialogHelper.SaveFileDialogAsync(this, scheduleViewModel.ReportFilterName,
-            scheduleViewModel.ReportFilterExtension, $"OCCT-Report-{DateTime.Now:yyMd-hhmmss}", scheduleViewModel.ReportSaveDirectory);
+            scheduleViewModel.ReportFilterExtension, $"OCCT-Report-{DateTime.Now:yyMMdd-HHmmss}", scheduleViewModel.ReportSaveDirectory);
         if (string.IsNullOrEmpty(res))
             return;
         // Update sticky directory

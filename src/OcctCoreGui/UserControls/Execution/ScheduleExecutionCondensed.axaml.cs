@@ -27,7 +27,7 @@ public partial class ScheduleExecutionCondensed : UserControl
         if (DataContext is not IScheduleExecutionViewModel scheduleViewModel) return; 
         var res = await FileDialogHelper.SaveFileDialogAsync(this, 
             scheduleViewModel.ReportFilterName, scheduleViewModel.ReportFilterExtension,
-            $"OCCT-Report-{DateTime.Now:yyMd-hhmmss}", scheduleViewModel.ReportSaveDirectory);
+            $"OCCT-Report-{DateTime.Now:yyMMdd-HHmmss}", scheduleViewModel.ReportSaveDirectory);
             
         if (string.IsNullOrEmpty(res)) return; 
         var dir = Path.GetDirectoryName(res);
