@@ -116,6 +116,14 @@ public class ScheduleMachineTests
         Assert.Equal(TestLogLineType.Warning, execution.Log[^1].Type);
         Assert.Equal(TestLogLineType.Warning, execution.MaxTestLogLineType);
         Assert.True(execution.CurrentSchedulePeriodExecution.Result.Cycle > 0);
+
+        // Started and stopped at once off the UI thread: the stop reaches the new run.
+        await Task.Run(async () =>
+        {
+            await machine.StartAsync(Schedule(OcctScheduleType.Custom, Period(TestType.CPU_SSE, 0.1, isInfinite: true)));
+            await machine.StopAsync();
+        });
+        Assert.Equal(TestMachineState.Aborted, machine.Execution.State);
     }
 
     [AvaloniaFact]

@@ -26,7 +26,8 @@ namespace OcctCore.Models.Schedule;
 
 /// <summary>
 ///     Runs a schedule's periods in order in the background, each on the stress engine made for its test type.
-///     Every change of the execution and its results happens on RxApp's main thread scheduler.
+///     Every change of the execution and its results, and the notice of a new execution, happens on RxApp's main
+///     thread scheduler.
 /// </summary>
 public class ScheduleMachine : ReactiveObject, IScheduleMachine
 {
@@ -60,11 +61,8 @@ public class ScheduleMachine : ReactiveObject, IScheduleMachine
         var execution = new ScheduleExecution(schedule);
         var clock = Stopwatch.StartNew();
         _stop = new CancellationTokenSource();
-        Post(() =>
-        {
-            _execution = execution;
-            this.RaisePropertyChanged(nameof(Execution));
-        });
+        _execution = execution;
+        Post(() => this.RaisePropertyChanged(nameof(Execution)));
         AddLine(execution, clock, TestLogLineType.Info, string.Empty,
             $"Schedule started: {schedule.Periods.Count} test(s)", "Started");
         var stop = _stop.Token;
